@@ -1,0 +1,30 @@
+using System.Windows.Forms;
+
+namespace TigerCubPC
+{
+    /// <summary>
+    /// Displays the Release note for the available upgrade
+    /// </summary>
+    public partial class FormReleaseNotes : Form
+    {
+        /// <summary>
+        /// Modal viewer for the release notes of the offered upgrade.
+        /// </summary>
+        public FormReleaseNotes()
+        {
+            InitializeComponent();
+            this.Text = global::Language.Language.Release_Notes;
+        }
+
+        /// <summary>
+        /// Sets the text for the form
+        /// </summary>
+        /// <param name="text"></param>
+        public void SetText(string text)
+        {
+            // The notes are rendered as HTML in the embedded browser, so plain text loses its line
+            // breaks.
+            webBrowser1.DocumentText = text;
+        }
+    }
+}
