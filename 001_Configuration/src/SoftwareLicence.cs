@@ -16,7 +16,17 @@ namespace Configuration
             FY,
             LO,
             SV,
-            DV
+            DV,
+            IonFocus,
+            InstallFirmware,
+            ExportT90,
+            LocalConfig,
+            ChangeLanguage,
+            T90,
+            T90Test,
+            CanUpdateFirmware,
+            ChargeCurrent,
+            VirtualDockingStationCAL
         };
         private static readonly ILog log = LogManager.GetLogger(typeof(SoftwareLicence));
         private static string _Salt = "LICENCE_SALT_PLACEHOLDER";

@@ -7,7 +7,7 @@ using System.Threading;
 using Language;
 using Configuration;
 using Upgrade;
-using Upgrade.WSClient;
+using static Upgrade.WSClient;
 using Utilities;
 
 namespace TigerCub

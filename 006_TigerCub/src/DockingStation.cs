@@ -4,7 +4,7 @@ using System.Text;
 using System.Configuration;
 using log4net;
 using System.Threading;
-using Upgrade.WSClient;
+using static Upgrade.WSClient;
 
 namespace TigerCub
 {

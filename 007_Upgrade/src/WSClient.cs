@@ -13,6 +13,7 @@ namespace Upgrade
 
         public enum TigerSoftwareType
         {
+            Blank = 0,
             TigerPC = 1,
             TigerFirmware = 2,
             TigerCubPC = 3,
@@ -20,6 +21,9 @@ namespace Upgrade
             FirstcheckPC = 5,
             FirstcheckFirmware = 6,
             TigerCubDock = 7,
+            Cub = TigerCubPC,
+            PPMPro = TigerCubFirmware,
+            DotCubDockBin = TigerCubDock,
             TigerPCBeta = 129,
             TigerFirmwareBeta = 130,
             TigerCubPCBeta = 131,
