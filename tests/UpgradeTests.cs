@@ -1,0 +1,144 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Xml;
+using Configuration;
+using Upgrade;
+using Xunit;
+
+namespace TigerCubPC.Tests
+{
+    /// <summary>Builds the stand-in packages and runs stubs/websvc/websvc.py on a free port for the tests.</summary>
+    public class WebServiceFixture : IDisposable
+    {
+        public readonly string Root = Path.Combine(Path.GetTempPath(), "websvc-tests-" + Guid.NewGuid().ToString("N"));
+        public readonly string Packages;
+        public readonly int Port;
+        readonly Process _server;
+
+        public WebServiceFixture()
+        {
+            string stubs = Path.GetFullPath(AppDomain.CurrentDomain.BaseDirectory);
+            while (!File.Exists(Path.Combine(stubs, "TigerCubPC.slnx")))
+                stubs = Path.GetDirectoryName(stubs);
+            stubs = Path.Combine(stubs, "stubs", "websvc");
+            Packages = Path.Combine(Root, "packages");
+            Run("make_packages.py \"" + Packages + "\"", stubs).WaitForExit();
+
+            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            Port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            _server = Run("websvc.py " + Port + " \"" + Packages + "\"", stubs);
+            for (int i = 0; i < 100; i++)
+            {
+                try { using (new TcpClient("127.0.0.1", Port)) return; }
+                catch (SocketException) { Thread.Sleep(100); }
+            }
+        }
+
+        static Process Run(string args, string dir)
+        {
+            return Process.Start(new ProcessStartInfo("python3", args) { WorkingDirectory = dir, UseShellExecute = false });
+        }
+
+        /// <summary>A fresh folder with options.ini pointing [Servers] Licence at the stand-in.</summary>
+        public string NewWorkFolder()
+        {
+            string dir = Path.Combine(Root, Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            Folders.OptionsIniFile = Path.Combine(dir, "options.ini");
+            IniFile.IniWriteString(Folders.OptionsIniFile, "Servers", "Licence", "http://127.0.0.1:" + Port + "/T1WS.asmx");
+            Folders.Updates = Path.Combine(dir, "Updates");
+            Folders.TigerCubsRoot = Path.Combine(dir, "Cubs");
+            return dir;
+        }
+
+        public void Dispose()
+        {
+            _server.Kill();
+            _server.WaitForExit();
+            Directory.Delete(Root, true);
+        }
+    }
+
+    public class UpgradeTests : IClassFixture<WebServiceFixture>
+    {
+        readonly WebServiceFixture _ws;
+
+        public UpgradeTests(WebServiceFixture ws)
+        {
+            _ws = ws;
+        }
+
+        [Fact]
+        public void NewPackagesAreDownloadedAndUnzipWhereTheDevicesLook()
+        {
+            _ws.NewWorkFolder();
+            UpgradeChecker chk = UpgradeChecker.GetChecker();
+            List<UpgradeDetail> downloaded = new List<UpgradeDetail>();
+            UpgradeChecker.NewVersionDownloadedEventHandler handler = d => { lock (downloaded) downloaded.Add(d); };
+            chk.NewVersionDownloadedEvent += handler;
+            try
+            {
+                chk.CheckNewVersionAvailableOnWeb();
+                for (int i = 0; i < 300 && downloaded.Count < 3; i++)
+                    Thread.Sleep(100);
+            }
+            finally
+            {
+                chk.NewVersionDownloadedEvent -= handler;
+            }
+            Assert.Equal(3, downloaded.Count);
+
+            UpgradeDetail pc = chk.isNewVersionDownloaded(WSClient.TigerSoftwareType.Cub, new Version(1, 0, 0, 0));
+            Assert.Equal("9.0.0", pc.FileVersion);
+            Assert.Contains("TigerCubPC 9.0.0", pc.ReleaseNotes);
+            Assert.Null(chk.GetNewVersion(WSClient.TigerSoftwareType.TigerCubFirmware, new Version(9, 0, 0)));
+
+            string image = chk.GetNewVersion(WSClient.TigerSoftwareType.TigerCubFirmware, new Version(1, 0, 0)).Unzip();
+            Assert.Equal("cub_9.0.0.bin", Path.GetFileName(image));
+            Assert.True(File.Exists(Path.Combine(Path.GetDirectoryName(image), "upgrader.bin")));
+            byte[] data = File.ReadAllBytes(image);
+            Assert.Equal(0xB000 + 0x4000, data.Length);
+            Assert.Equal(9000, BitConverter.ToUInt16(data, 0xB000 + 0x3FDE));
+
+            string dock = chk.GetNewVersion(WSClient.TigerSoftwareType.DotCubDockBin, new Version(1, 0, 0)).Unzip();
+            Assert.Equal(32768, new FileInfo(dock).Length);
+            Assert.True(File.Exists(Path.Combine(Path.GetDirectoryName(dock), "dockupgrader.bin")));
+        }
+
+        [Fact]
+        public void InstallUpgradeRunsTheUpgraderFromLiveUpdate()
+        {
+            string live = Path.Combine(Path.GetDirectoryName(typeof(UpgradeDetail).Assembly.Location), "LiveUpdate");
+            string ran = Path.Combine(live, "upgrader-ran.txt");
+            File.Delete(ran);
+            UpgradeDetail d = new UpgradeDetail { UpgradeType = WSClient.TigerSoftwareType.Cub, FileVersion = "9.0.0" };
+            d.ZipName = Path.Combine(_ws.Packages, "3", "9.0.0", "TigerCubPC_9.0.0.zip");
+
+            d.Start();
+            for (int i = 0; i < 200 && !File.Exists(ran); i++)
+                Thread.Sleep(100);
+            Assert.True(File.Exists(ran));
+            Directory.Delete(live, true);
+        }
+
+        [Fact]
+        public void LicenceServerRefusesAndFeaturesStayAsTheyWere()
+        {
+            _ws.NewWorkFolder();
+            string features = Path.Combine(Folders.InstrumentFolder("123456"), "Features.isu");
+            Directory.CreateDirectory(Path.GetDirectoryName(features));
+            File.WriteAllText(features, "as it was");
+
+            Assert.False(new License().FetchLicence("123456"));
+            Assert.False(new License().WriteLicence("admin", "password", new XmlDocument { InnerXml = "<licence/>" }, "123456"));
+            Assert.Equal("as it was", File.ReadAllText(features));
+        }
+    }
+}
