@@ -229,11 +229,12 @@ namespace TigerCubPC
 
             // Any call on Instance works here. The call only forces the manager to be created at
             // this point, so its start-up logging comes at a known place.
-            CubManager.Instance.ToString();
+            DockingStationManager.Instance.ToString();
 
             // Attach to manager after all the controls are created
             // Some cubs might exist and an event generated to tell the controls
             Cubs.Get().CubEvent += MainForm_CubEvent;
+            DockingStationManager.Instance.EnableDock();
         }
         
         private void cubGrid1_HistoryButtonEvent(Cub cub)

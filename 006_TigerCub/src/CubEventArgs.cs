@@ -24,7 +24,10 @@ namespace TigerCub
         {
             Arrived,
             Departed,
-            ConfigRead
+            ConfigRead,
+            CubArrived = Arrived,
+            CubDeparted = Departed,
+            Found = Arrived
         }
     }
 }

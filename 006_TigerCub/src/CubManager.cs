@@ -62,6 +62,8 @@ namespace TigerCub
             CubConnector connector = new CubConnector(dev);
             DockingStation station = new DockingStation(connector);
 
+            station.Cub.CubSerialNumberArrived += (cub, serial) => Cubs.Get().CubArrived(serial, cub);
+            station.CubDocked += (ds, docked) => { if (!docked) Cubs.Get().CubDeparted(ds.Cub.SerialNo); };
             if (_enable_dock)
             {
                 station.EnableDock();
@@ -72,6 +74,7 @@ namespace TigerCub
             OnDockingStationEvent(new DockingStationEventArgs(station, DockingStationEventArgs.DockingStationEventType.arrived));
             station.ReadCodeInfo();
             station.ReadStatus();
+            new Thread(station.CubDockMonitor) { IsBackground = true }.Start();
         }
 
         private void HandleDockDeparted(DockDevice dev)
@@ -81,6 +84,7 @@ namespace TigerCub
             if (ds != null)
             {
                 // The station is removed before listeners hear of the departure.
+                if (ds.IsCubDocked) Cubs.Get().CubDeparted(ds.Cub.SerialNo);
                 ds.Remove();
                 Stations.Remove(ds);
                 OnDockingStationEvent(new DockingStationEventArgs(ds, DockingStationEventArgs.DockingStationEventType.departed));

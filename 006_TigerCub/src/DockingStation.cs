@@ -110,6 +110,7 @@ namespace TigerCub
             while (running)
             {
                 Thread.Sleep(poll_rate);
+                if (running) ReadStatus();
             }
         }
 
