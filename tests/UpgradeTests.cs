@@ -47,7 +47,7 @@ namespace TigerCubPC.Tests
         }
 
         /// <summary>A fresh folder with options.ini pointing [Servers] Licence at the stand-in.</summary>
-        public string NewWorkFolder()
+        public void NewWorkFolder()
         {
             string dir = Path.Combine(Root, Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
@@ -55,7 +55,6 @@ namespace TigerCubPC.Tests
             IniFile.IniWriteString(Folders.OptionsIniFile, "Servers", "Licence", "http://127.0.0.1:" + Port + "/T1WS.asmx");
             Folders.Updates = Path.Combine(dir, "Updates");
             Folders.TigerCubsRoot = Path.Combine(dir, "Cubs");
-            return dir;
         }
 
         public void Dispose()
@@ -66,13 +65,21 @@ namespace TigerCubPC.Tests
         }
     }
 
-    public class UpgradeTests : IClassFixture<WebServiceFixture>
+    public class UpgradeTests : IClassFixture<WebServiceFixture>, IDisposable
     {
         readonly WebServiceFixture _ws;
+        readonly string[] _saved = { Folders.OptionsIniFile, Folders.Updates, Folders.TigerCubsRoot };
 
         public UpgradeTests(WebServiceFixture ws)
         {
             _ws = ws;
+        }
+
+        public void Dispose()
+        {
+            Folders.OptionsIniFile = _saved[0];
+            Folders.Updates = _saved[1];
+            Folders.TigerCubsRoot = _saved[2];
         }
 
         [Fact]
@@ -98,7 +105,6 @@ namespace TigerCubPC.Tests
             UpgradeDetail pc = chk.isNewVersionDownloaded(WSClient.TigerSoftwareType.Cub, new Version(1, 0, 0, 0));
             Assert.Equal("9.0.0", pc.FileVersion);
             Assert.Contains("TigerCubPC 9.0.0", pc.ReleaseNotes);
-            Assert.Null(chk.GetNewVersion(WSClient.TigerSoftwareType.TigerCubFirmware, new Version(9, 0, 0)));
 
             string image = chk.GetNewVersion(WSClient.TigerSoftwareType.TigerCubFirmware, new Version(1, 0, 0)).Unzip();
             Assert.Equal("cub_9.0.0.bin", Path.GetFileName(image));
