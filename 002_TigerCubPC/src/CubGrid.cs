@@ -30,7 +30,7 @@ namespace TigerCubPC
 
         private Timer _timer;
         private object _SyncLock;
-        private CommsStage _previous_stage = CommsStage.Connect;
+        private CommsStage _previous_stage = CommsStage.None;
 
         public CubGrid()
         {
@@ -257,9 +257,9 @@ namespace TigerCubPC
                             break;
 
                         // Reading From Datalog Store
-                        case CommsStage.ReadInfo1:
-                        case CommsStage.ReadInfo2:
-                        case CommsStage.SendTestRecords:
+                        case CommsStage.ReadingConfig:
+                        case CommsStage.ReadingConfigPostCalibrate:
+                        case CommsStage.ReadingConfigPostAutoCalibrate:
                             v = grid1.GetLinkedControl(row, 1);
                             if (v != null)
                             {
@@ -267,9 +267,9 @@ namespace TigerCubPC
                             }
                             break;
 
-                        case CommsStage.UpdateVersion:
-                        case CommsStage.UpdateName:
-                        case CommsStage.ComparingData:
+                        case CommsStage.ReadConfig:
+                        case CommsStage.WroteConfig:
+                        case CommsStage.WroteConfigFailed:
                             grid1[row, 2].Value = args.TheCub.Name;
                             v = grid1.GetLinkedControl(row, 1);
                             if (v != null)
@@ -289,7 +289,7 @@ namespace TigerCubPC
                             break;
 
                         // Uploading to Station
-                        case CommsStage.GenerateDoT1Records:
+                        case CommsStage.ClearingStorePostDownload:
                             v = grid1.GetLinkedControl(row, 6);
                             if (v != null)
                             {
@@ -297,7 +297,8 @@ namespace TigerCubPC
                                 (v.Control as ExpandableView).Progress(Language.Language.ClearingStore, args.Offset, args.Total);
                             }
                             break;
-                        case CommsStage.CopyToDevice:
+                        case CommsStage.WritingConfig:
+                        case CommsStage.EraseConfig:
                             v = grid1.GetLinkedControl(row, 6);
                             if (v != null)
                             {
@@ -305,8 +306,8 @@ namespace TigerCubPC
                                 (v.Control as ExpandableView).Progress( Language.Language.Writing, args.Offset, args.Total);
                             }
                             break;
-                        case CommsStage.GenerateManifest:
-                        case CommsStage.StartUpload:
+                        case CommsStage.WroteDatalog:
+                        case CommsStage.WroteDatalogFailed:
                             // Clear down the progress
                             v = grid1.GetLinkedControl(row, 6);
                             if (v != null)
@@ -315,7 +316,7 @@ namespace TigerCubPC
                                 (v.Control as ExpandableView).SetText();
                             }
                             break;
-                        case CommsStage.UploadNotice:
+                        case CommsStage.ReadingDatalog:
                             v = grid1.GetLinkedControl(row, 6);
                             if (v != null)
                             {
@@ -323,7 +324,7 @@ namespace TigerCubPC
                                 (v.Control as ExpandableView).Progress( Language.Language.Reading, args.Offset, args.Total);
                             }
                             break;
-                        case CommsStage.StopUpload:
+                        case CommsStage.PostDownloadDone:
                             v = grid1.GetLinkedControl(row, 6);
                             if (v != null)
                             {
@@ -339,7 +340,7 @@ namespace TigerCubPC
                             break;
 
                         // Upgrade
-                        case CommsStage.StartWriteBinary:
+                        case CommsStage.WritingUpgradeFailed:
                             v = grid1.GetLinkedControl(row, 8);
                             if (v != null)
                             {
@@ -347,28 +348,28 @@ namespace TigerCubPC
                                 (v.Control as ExpandableView).Progress(Language.Language.Writing, args.Offset, args.Total);
                             }
                             break;
-                        case CommsStage.EraseFlash:
-                        case CommsStage.FreeFlash:
+                        case CommsStage.ClearForWritingUpgrade1:
+                        case CommsStage.ClearForAutoWritingUpgrade1:
                             v = grid1.GetLinkedControl(row, 8);
                             if (v != null)
                             {
                                 (v.Control as ExpandableView).Progress(Language.Language.ClearingStore, args.Offset, args.Total);
                             }
                             break;
-                        case CommsStage.Write:
-                        case CommsStage.CopyWriteRamToFlash:
-                        case CommsStage.WriteVerify:
-                        case CommsStage.CompletedWrite:
-                        case CommsStage.CompletedUpgradeReboot:
-                        case CommsStage.CompletedErase:
+                        case CommsStage.WritingUpgrade1:
+                        case CommsStage.WritingUpgrade2:
+                        case CommsStage.WritingUpgrade3:
+                        case CommsStage.AutoWritingUpgrade1:
+                        case CommsStage.AutoWritingUpgrade2:
+                        case CommsStage.AutoWritingUpgrade3:
                             v = grid1.GetLinkedControl(row, 8);
                             if (v != null)
                             {
                                 (v.Control as ExpandableView).Progress(Language.Language.Writing, args.Offset, args.Total);
                             }
                             break;
-                        case CommsStage.StationReboot:
-                        case CommsStage.WriteRebootRequest:
+                        case CommsStage.WrittenUpgrade:
+                        case CommsStage.AutoWrittenUpgrade:
                             v = grid1.GetLinkedControl(row, 8);
                             if (v != null)
                             {
@@ -382,9 +383,9 @@ namespace TigerCubPC
 
 
                         // Calibration
-                        case CommsStage.PerformCalibration1:
-                        case CommsStage.PerformCalibration2:
-                        case CommsStage.PerformCalibration3:
+                        case CommsStage.CalibratedSpan:
+                        case CommsStage.CalibratedSpanAuto:
+                        case CommsStage.CalibrationFailed:
                             v = grid1.GetLinkedControl(row, 4);
                             if (v != null)
                             {
@@ -392,8 +393,8 @@ namespace TigerCubPC
                                 (v.Control as ExpandableView).Progress(Language.Language.Calibrating, args.Offset, args.Total);
                             }
                             break;
-                        case CommsStage.StartCalibrateWriteToStore:
-                        case CommsStage.ItemDeleted:
+                        case CommsStage.ClearingStorePreCalibrate:
+                        case CommsStage.ClearingStorePreCalibrateAuto:
                             v = grid1.GetLinkedControl(row, 4);
                             if (v != null)
                             {
@@ -401,7 +402,7 @@ namespace TigerCubPC
                                 (v.Control as ExpandableView).Progress(Language.Language.ClearingStore, args.Offset, args.Total);
                             }
                             break;
-                        case CommsStage.CopyCalibrateToStore:
+                        case CommsStage.CalibratePurge:
                             v = grid1.GetLinkedControl(row, 4);
                             if (v != null)
                             {
@@ -409,12 +410,12 @@ namespace TigerCubPC
                                 (v.Control as ExpandableView).Progress(Language.Language.Purge, args.Offset, args.Total);
                             }
                             break;
-                        case CommsStage.ClearCalibration1:
-                        case CommsStage.ClearCalibration2:
-                        case CommsStage.ClearCalibration3:
-                        case CommsStage.CompleteCalibrateWriteToStore:
-                        case CommsStage.AckCalibrateWriteToStore:
-                        case CommsStage.EndCalibrateWriteToStore:
+                        case CommsStage.CalibratingZero:
+                        case CommsStage.CalibratingZeroAuto:
+                        case CommsStage.CalibratedZero:
+                        case CommsStage.CalibratedZeroAuto:
+                        case CommsStage.CalibratingSpan:
+                        case CommsStage.CalibratingSpanAuto:
                             v = grid1.GetLinkedControl(row, 4);
                             if (v != null)
                             {
@@ -423,7 +424,7 @@ namespace TigerCubPC
                             break;
 
                         // Bump Test
-                        case CommsStage.BumpStart:
+                        case CommsStage.BumpFailed:
                             v = grid1.GetLinkedControl(row, 5);
                             if (v != null)
                             {
@@ -431,7 +432,7 @@ namespace TigerCubPC
                                 (v.Control as ExpandableView).Progress( Language.Language.Bumping, args.Offset, args.Total);
                             }
                             break;
-                        case CommsStage.WriteStoreStart:
+                        case CommsStage.ClearingStorePreBumpTest:
                             v = grid1.GetLinkedControl(row, 5);
                             if (v != null)
                             {
@@ -439,18 +440,18 @@ namespace TigerCubPC
                                 (v.Control as ExpandableView).Progress( Language.Language.ClearingStore, args.Offset, args.Total);
                             }
                             break;
-                        case CommsStage.CopyToStore:
-                        case CommsStage.WriteStoreStop:
+                        case CommsStage.BumpPrePurge:
+                        case CommsStage.BumpPurge:
                             v = grid1.GetLinkedControl(row, 5);
                             if (v != null)
                             {
                                 (v.Control as ExpandableView).Progress( Language.Language.Purge, args.Offset, args.Total);
                             }
                             break;
-                        case CommsStage.BumpTest1:
-                        case CommsStage.BumpTest2:
-                        case CommsStage.BumpTest3:
-                        case CommsStage.BumpTest4:
+                        case CommsStage.DoBumpTest:
+                        case CommsStage.DoBumpTestAuto:
+                        case CommsStage.BumpTestDone:
+                        case CommsStage.BumpTestDoneAuto:
                             v = grid1.GetLinkedControl(row, 5);
                             if (v != null)
                             {
@@ -459,8 +460,8 @@ namespace TigerCubPC
                             }
                             break;
 
-                        case CommsStage.ReadStart:
-                        case CommsStage.ReadEnd:
+                        case CommsStage.ReadBumpDatalog:
+                        case CommsStage.ReadBumpDatalogAuto:
                             v = grid1.GetLinkedControl(row, 5);
                             if (v != null)
                             {
@@ -478,8 +479,8 @@ namespace TigerCubPC
                                 LogButtonEvent(cub, cub.BumpRun);
                             }
                             break;
-                        case CommsStage.Read:
-                        case CommsStage.ReadVerify:
+                        case CommsStage.ReadingBumpDatalog:
+                        case CommsStage.ReadingBumpDatalogAuto:
                             v = grid1.GetLinkedControl(row, 5);
                             if (v != null)
                             {
@@ -487,16 +488,18 @@ namespace TigerCubPC
                             }
                             break;
 
-                        case CommsStage.WaitAttach:
-                        case CommsStage.FindDevice:
+                        case CommsStage.ClearingStore:
+                        case CommsStage.ClearForWritingDatalog:
+                        case CommsStage.ClearForWritingConfig:
+                        case CommsStage.ClearForEraseConfig:
                             v = grid1.GetLinkedControl(row, 1);
                             if (v != null)
                             {
                                 (v.Control as ExpandableView).Progress(Language.Language.ClearingStore, args.Offset, args.Total);
                             }
                             break;
-                        case CommsStage.FindStation:
-                        case CommsStage.ConnectToStation:
+                        case CommsStage.ClearingStoreDone:
+                        case CommsStage.ClearingStoreFailed:
                             v = grid1.GetLinkedControl(row, 1);
                             if (v != null)
                             {

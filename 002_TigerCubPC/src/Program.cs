@@ -33,6 +33,7 @@ namespace TigerCubPC
             {
                 if (instanceCountOne) 
                 {
+                    Folders.SetFolders();
                     log4net.Config.XmlConfigurator.Configure();
                     log.Info("Starting " + System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString());
                     

@@ -55,7 +55,15 @@ namespace TigerCub
             /// 11.7eV
             /// </summary>
             [System.ComponentModel.Description("11.7 eV")]
-            L11p7 = 4
+            L11p7 = 4,
+            [System.ComponentModel.Description("8.4 eV")] Lamp8_4 = L8p4,
+            [System.ComponentModel.Description("10.0 eV")] Lamp10_2 = L10p2,
+            [System.ComponentModel.Description("10.6 eV")] Lamp10_6 = L10p6,
+            [System.ComponentModel.Description("11.7 eV")] Lamp11_7 = L11p7,
+            /// <summary>
+            /// No PID lamp chosen: the instrument gets the standard 10.6eV lamp
+            /// </summary>
+            [System.ComponentModel.Description("10.6 eV")] Lamp10_6_NOMINAL = L10p6
         }
 
         /// <summary>
@@ -92,7 +100,12 @@ namespace TigerCub
             /// AGW
             /// </summary>
             [System.ComponentModel.Description("AGW")]
-            AGW = 5
+            AGW = 5,
+            /// <summary>
+            /// No TWA/STEL: stored as the unset value
+            /// </summary>
+            [System.ComponentModel.Description("Unknown")]
+            OFF = Unknown
         }
 
         private string _gas;

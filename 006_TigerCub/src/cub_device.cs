@@ -72,6 +72,7 @@ namespace TigerCub
         ClearForAutoWritingUpgrade1,
         WroteConfigFailed,
         WroteDatalogFailed,
+        WriteDatalog = WritingDatalog,
     }
 
     public delegate void DriveDetectorEventHandler(object sender, DriveDetectorEventArgs e);
