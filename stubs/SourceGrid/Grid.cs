@@ -60,6 +60,12 @@ namespace SourceGrid
             _grid.Controls.Add(item.Control);
             _grid.RecalcCustomScrollBars();
         }
+
+        protected override void ClearItems()
+        {
+            foreach (LinkedControlValue v in this) _grid.Controls.Remove(v.Control);
+            base.ClearItems();
+        }
     }
 
     public class SortRangeRowsEventArgs : EventArgs
