@@ -76,9 +76,9 @@ class Instrument:
         cfg[0xE9:0xEB] = bytes([3, 1])                   # lamp 10.6 eV, EH40
         struct.pack_into('<HHII', cfg, 0xEC, 56, 56, 0xFFFFFFFF, 0xFFFFFFFF)  # weights, no STEL/TWA
         self.mem[0:256] = cfg
-        log = (run_records(0xFFFE, seconds(now - datetime.timedelta(days=3)), profile(90, 500)) +
+        log = (run_records(0xFFFE, seconds(now - datetime.timedelta(days=3)), profile(91, 500)) +
                run_records(0xFFFE, seconds(now - datetime.timedelta(days=1)), profile(45, 200)) +
-               run_records(0xFFFC, seconds(now - datetime.timedelta(hours=2)), profile(20, 1000)))
+               run_records(0xFFFC, seconds(now - datetime.timedelta(hours=2)), profile(21, 1000)))
         self.mem[STORESTART:STORESTART + len(log)] = log
 
     def clock(self):
@@ -128,7 +128,7 @@ class Instrument:
             end = STORESTART
             while self.mem[end:end + 2] != b'\xff\xff':
                 end += 64
-            recs = run_records(0xFFFC, self.clock(), profile(20, 1000))[:STOREEND - end]
+            recs = run_records(0xFFFC, self.clock(), profile(21, 1000))[:STOREEND - end]
             self.mem[end:end + len(recs)] = recs
             return 0x93, bytes([0])
         return 0x80, bytes([1])

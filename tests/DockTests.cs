@@ -1,0 +1,116 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using System.Threading.Tasks;
+using Configuration;
+using TigerCub;
+using Xunit;
+
+namespace TigerCubPC.Tests
+{
+    public class DockTests
+    {
+        /// <summary>
+        /// A link that records what is sent and answers each frame, later and on another thread,
+        /// with the bytes Reply gives (none for null).
+        /// </summary>
+        class Link : IComm
+        {
+            public List<byte[]> Sent = new List<byte[]>();
+            public Func<int, byte[]> Reply;
+            public event CommByteReceivedHandler CommByteReceived;
+            public void Close() { }
+            public bool Send(byte[] b)
+            {
+                lock (Sent) Sent.Add(b);
+                byte[] reply = Reply(Sent.Count);
+                if (reply != null)
+                    Task.Run(() => { Thread.Sleep(50); foreach (byte x in reply) CommByteReceived(x); });
+                return true;
+            }
+        }
+
+        [Fact]
+        public void ConnectorSendsQueuedMessagesOneAtATime()
+        {
+            byte[] bad = new DockMessage { Command = DockMessage.MSG_CODEINFOREPLY, Data = new byte[4] }.FormatMessageToSend();
+            bad[5] ^= 1;
+            var link = new Link();
+            link.Reply = n => n == 1 ? new DockMessage { Command = DockMessage.MSG_STATUSREPLY, Data = new byte[] { 9, 1, 0x2C } }.FormatMessageToSend()
+                            : n == 2 ? bad : null;
+            var connector = new CubConnector(link, "link");
+            var events = new List<string>();
+            var done = new ManualResetEvent(false);
+            connector.MessageReceivedEvent += m => events.Add("received " + m.Command + " " + BitConverter.ToString(m.Data));
+            connector.MessageFailedEvent += m => events.Add("failed " + m.Command);
+            connector.MessageTimeoutEvent += m => { events.Add("timeout " + m.Command + " " + m.TimedOut); done.Set(); };
+
+            connector.SendMessage(new DockMessage { Command = DockMessage.MSG_STATUS });
+            connector.SendMessage(new DockMessage { Command = DockMessage.MSG_CODEINFO });
+            connector.SendMessage(new DockMessage { Command = DockMessage.MSG_SETLED, Timeout = 300 });
+            Assert.Single(link.Sent);
+
+            Assert.True(done.WaitOne(5000));
+            Assert.Equal(new[] { "received 131 09-01-2C", "failed 135", "timeout 9 True" }, events);
+            Assert.Equal(new byte[] { DockMessage.MSG_STATUS, DockMessage.MSG_CODEINFO, DockMessage.MSG_SETLED }, link.Sent.ConvertAll(f => f[3]).ToArray());
+        }
+
+        [Fact]
+        public void DockedInstrumentArrivesWithItsConfigurationAndLogAndLeaves()
+        {
+            string root = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "stubs", "dock", "dock.py"))) root = Path.GetDirectoryName(root);
+            string dir = Path.Combine(Path.GetTempPath(), "docktest" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string link = Path.Combine(dir, "dock");
+            string options = Folders.OptionsIniFile, cubs = Folders.TigerCubsRoot;
+            var standIn = Process.Start(new ProcessStartInfo("python3", "\"" + Path.Combine(root, "stubs", "dock", "dock.py") + "\" \"" + link + "\"")
+                { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true });
+            try
+            {
+                standIn.StandardOutput.ReadLine();
+                Folders.OptionsIniFile = Path.Combine(dir, "options.ini");
+                File.WriteAllText(Folders.OptionsIniFile, "[Dock]\nPorts=" + link + "\n");
+                Folders.TigerCubsRoot = Path.Combine(dir, "Cubs");
+                Directory.CreateDirectory(Path.Combine(Folders.TigerCubsRoot, "Data"));
+                File.Copy(Path.Combine(cubs, "Data", "SensorTable.csv"), Folders.SensorsFile);
+
+                Cub cub = null;
+                var left = new ManualResetEvent(false);
+                Cubs.CubEventHandler seen = a => { if (a.TheAction == CubEventArgs.Action.CubArrived) cub = a.TheCub; else if (a.TheAction == CubEventArgs.Action.CubDeparted) left.Set(); };
+                Cubs.Get().CubEvent += seen;
+                DockingStationManager.Instance.EnableDock();
+                DockDevices.Instance.Refresh();
+
+                DockingStation station = DockingStationManager.Instance.GetStation(link);
+                Assert.NotNull(station);
+                for (int i = 0; i < 300 && (cub == null || cub.Data == null); i++) Thread.Sleep(100);
+                Assert.Equal("C00A1B2C3D4E5", cub.SerialNo);
+                Assert.Equal("Cub one", cub.Name);
+                Assert.Equal("0.0.45", cub.FirmwareVersion);
+                Assert.Equal("D0011223344556677", station.SerialNo);
+                Assert.Equal(10, cub.LogInterval);
+                Assert.Equal(3, cub.Data.Runs.Count);
+                Assert.True(cub.Data.Runs[0].IsBumpTest);
+                Assert.Equal(100.0, cub.Data.Runs[0].Maximum.Value);
+                Assert.Equal(45, cub.Data.Runs[1].Values.Count);
+
+                standIn.StandardInput.WriteLine("undock");
+                standIn.StandardInput.Flush();
+                Assert.True(left.WaitOne(10000));
+                Assert.False(cub.Present);
+                Cubs.Get().CubEvent -= seen;
+            }
+            finally
+            {
+                standIn.StandardInput.WriteLine("quit");
+                standIn.StandardInput.Flush();
+                standIn.WaitForExit(5000);
+                Folders.OptionsIniFile = options;
+                Folders.TigerCubsRoot = cubs;
+            }
+        }
+    }
+}
