@@ -78,15 +78,25 @@ namespace TigerCubPC.Tests
                 File.Copy(Path.Combine(cubs, "Data", "SensorTable.csv"), Folders.SensorsFile);
 
                 Cub cub = null;
+                var read = new ManualResetEvent(false);
                 var left = new ManualResetEvent(false);
-                Cubs.CubEventHandler seen = a => { if (a.TheAction == CubEventArgs.Action.CubArrived) cub = a.TheCub; else if (a.TheAction == CubEventArgs.Action.CubDeparted) left.Set(); };
+                // Raised on the thread that reads the dock, before the replies to the reads come in.
+                Cubs.CubEventHandler seen = a =>
+                {
+                    if (a.TheAction == CubEventArgs.Action.CubArrived)
+                    {
+                        cub = a.TheCub;
+                        cub.ProgessEvent += p => { if (p.Stage == CommsStage.PostDownloadDone) read.Set(); };
+                    }
+                    else if (a.TheAction == CubEventArgs.Action.CubDeparted) left.Set();
+                };
                 Cubs.Get().CubEvent += seen;
                 DockingStationManager.Instance.EnableDock();
                 DockDevices.Instance.Refresh();
 
                 DockingStation station = DockingStationManager.Instance.GetStation(link);
                 Assert.NotNull(station);
-                for (int i = 0; i < 300 && (cub == null || cub.Data == null); i++) Thread.Sleep(100);
+                Assert.True(read.WaitOne(60000));
                 Assert.Equal("C00A1B2C3D4E5", cub.SerialNo);
                 Assert.Equal("Cub one", cub.Name);
                 Assert.Equal("0.0.45", cub.FirmwareVersion);
@@ -97,6 +107,9 @@ namespace TigerCubPC.Tests
                 Assert.Equal(100.0, cub.Data.Runs[0].Maximum.Value);
                 Assert.Equal(45, cub.Data.Runs[1].Values.Count);
 
+                // Undocked once the status read that ends the download has been answered, so that
+                // only the dock monitor can see it leave.
+                Thread.Sleep(500);
                 standIn.StandardInput.WriteLine("undock");
                 standIn.StandardInput.Flush();
                 Assert.True(left.WaitOne(10000));
@@ -110,6 +123,7 @@ namespace TigerCubPC.Tests
                 standIn.WaitForExit(5000);
                 Folders.OptionsIniFile = options;
                 Folders.TigerCubsRoot = cubs;
+                Directory.Delete(dir, true);
             }
         }
     }

@@ -67,7 +67,7 @@ class Instrument:
         cfg[0x1A] = 0                                    # units ppm
         cfg[0x1C:0x1E] = b'\xff\xff'                     # screens enabled
         cfg[0x21] = 1                                    # auto start
-        struct.pack_into('<IH', cfg, 0x3C, seconds(now - datetime.timedelta(days=2)), 10)  # cal date, log interval
+        struct.pack_into('<I2xH', cfg, 0x3C, seconds(now - datetime.timedelta(days=2)), 10)  # cal date, log interval
         struct.pack_into('<8i', cfg, 0x44, 50000, 0, 100000, 0, 0, 0, 0, 0)              # alarms
         struct.pack_into('<H6i', cfg, 0x64, 21932, 0, 0, 100000, 0, 0, 100000)           # cal valid, cal data
         cfg[0x80:0x87] = b'Cub one'
