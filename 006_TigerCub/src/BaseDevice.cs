@@ -13,7 +13,14 @@ namespace TigerCub
         /// Values start at 0 and run in this order, so casts to int depend on the order of the
         /// names.
         /// </summary>
-        public enum Fields : int { Calibration = 0, BumpTest, Log, SerialNo, Firmware, Purge, DockSerialNo, HistoryDate };
+        public enum Fields : int { Calibration = 0, BumpTest, Log, SerialNo, Firmware, Purge, DockSerialNo, HistoryDate,
+            // The other names the grids and views give the same fields.
+            Calibrate = Calibration, calibrate = Calibration, CalibDate = Calibration,
+            Bump = BumpTest, BumpTestGas = BumpTest, BumpDate = BumpTest,
+            Datalog = Log, DataLog = Log, datalog = Log, LogDate = Log,
+            All = SerialNo, Serial = SerialNo, serial_no = SerialNo,
+            FirmwareVersion = Firmware, firmware_version = Firmware, Version = Firmware,
+            CubPurge = Purge, ConfigSerialNo = DockSerialNo, TankSerial = DockSerialNo, CubHistoryDate = HistoryDate };
 
         public int GridRow { get; set; }
         
