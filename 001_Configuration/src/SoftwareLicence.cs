@@ -43,6 +43,15 @@ namespace Configuration
         {
             LoadFromFile("", Folders.LicenseFile);
         }
+        /// <summary>
+        /// A licence of the same format for another holder, such as an instrument's features.
+        /// </summary>
+        protected SoftwareLicence(string userId)
+        {
+            _UserId = userId;
+            _LicenceHolder = userId;
+            Features = new ArrayList();
+        }
 
         public string LicenceHolder
         {

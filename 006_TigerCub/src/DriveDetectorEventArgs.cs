@@ -1,0 +1,11 @@
+using System;
+
+namespace TigerCub
+{
+    /// <summary>
+    /// Argument of DriveDetectorEventHandler.
+    /// </summary>
+    public class DriveDetectorEventArgs : EventArgs
+    {
+    }
+}
