@@ -106,14 +106,14 @@ namespace TigerCubPC.Tests
             Assert.Equal("9.0.0", pc.FileVersion);
             Assert.Contains("TigerCubPC 9.0.0", pc.ReleaseNotes);
 
-            string image = chk.GetNewVersion(WSClient.TigerSoftwareType.TigerCubFirmware, new Version(1, 0, 0)).Unzip();
-            Assert.Equal("cub_9.0.0.bin", Path.GetFileName(image));
+            string image = chk.GetNewVersion(WSClient.TigerSoftwareType.TigerCubFirmware, new Version(0, 0, 45)).Unzip();
+            Assert.Equal("cub_0.0.50.bin", Path.GetFileName(image));
             Assert.True(File.Exists(Path.Combine(Path.GetDirectoryName(image), "upgrader.bin")));
             byte[] data = File.ReadAllBytes(image);
             Assert.Equal(0xB000 + 0x4000, data.Length);
-            Assert.Equal(9000, BitConverter.ToUInt16(data, 0xB000 + 0x3FDE));
+            Assert.Equal(50, BitConverter.ToUInt16(data, 0xB000 + 0x3FDE));
 
-            string dock = chk.GetNewVersion(WSClient.TigerSoftwareType.DotCubDockBin, new Version(1, 0, 0)).Unzip();
+            string dock = chk.GetNewVersion(WSClient.TigerSoftwareType.DotCubDockBin, new Version(0, 2, 3)).Unzip();
             Assert.Equal(32768, new FileInfo(dock).Length);
             Assert.True(File.Exists(Path.Combine(Path.GetDirectoryName(dock), "dockupgrader.bin")));
         }

@@ -7,7 +7,10 @@ prints the terminal's path, and answers the dock protocol as the program speaks 
 02 | slave | len | cmd | data | 03 | CRC-16 XMODEM (high byte first), one answer per request, in
 order, never unasked. Pass-through messages (02) go to the instrument, which keeps a 64 KB memory
 (configuration at 0, datalog records from 0x400 in the layout of DatalogRun.cs, 0xFF where erased);
-they get no answer while the instrument is undocked.
+they get no answer while the instrument is undocked. New code sent to the instrument (05) or the dock
+(08) carries its version as a u16 at 0x3FDE (stubs/websvc/make_packages.py); once taken, that
+version is reported. The instrument then restarts: one status poll finds it out of the dock; the
+dock restarts on a new pseudo-terminal at the same link, as a dock leaves and comes back on USB.
 
 Start:  python3 stubs/dock/dock.py [link]      then options.ini [Dock] Ports=<link>
 Lines on stdin "undock", "dock", "quit"; SIGUSR1 toggles docked.
@@ -19,6 +22,7 @@ import select
 import signal
 import struct
 import sys
+import time
 import tty
 
 EPOCH = datetime.datetime(2010, 1, 1)
@@ -52,12 +56,19 @@ def profile(n, peak):
     return [peak * min(i, n - 1 - i) * 2 // (n - 1) for i in range(n)]
 
 
+def new_version(memory, addr, old):
+    """The version that new code written at addr carries at 0x3FDE, or old if it gives none."""
+    version = struct.unpack_from('<H', memory, addr + 0x3FDE)[0]
+    return old if version == 0xFFFF else version
+
+
 class Instrument:
     def __init__(self):
         self.mem = bytearray(b'\xff' * 0x10000)
         self.info = bytearray(b'\xff' * 0x10000)
         self.id = bytes.fromhex('00A1B2C3D4E5')
         self.version = 45            # reported as "0.0.45"
+        self.restarting = False
         self.battery = 87
         self.offset = 0              # clock minus this machine's clock, in seconds
         now = datetime.datetime.now().replace(microsecond=0)
@@ -100,6 +111,8 @@ class Instrument:
             length, csum = struct.unpack('>HH', data[2:6])
             if sum(self.mem[addr:addr + length]) & 0xFFFF != csum:
                 return 0x80, bytes([12])
+            self.version = new_version(self.mem, addr, self.version)
+            self.restarting = True
             return 0x85, b''
         if cmd == 0x0A:
             return 0x8A, struct.pack('<I', self.clock())
@@ -143,6 +156,7 @@ class Dock:
         self.version, self.code_crc = 0x0203, 0x1D0F
         self.serial = bytes.fromhex('0011223344556677')
         self.led = self.valves = b''
+        self.restarting = False
 
     def answer(self, cmd, data):
         """The reply (command, data) to one dock request, or None for none."""
@@ -152,8 +166,9 @@ class Dock:
             rcmd, rdata = self.cub.answer(data[0], data[2:2 + data[1]])
             return 0x82, bytes([rcmd, len(rdata)]) + rdata
         if cmd == 0x03:
-            current = 300 if self.docked else 0
-            return 0x83, bytes([self.docked | 8, current >> 8, current & 0xFF])
+            docked, self.cub.restarting = self.docked and not self.cub.restarting, False
+            current = 300 if docked else 0
+            return 0x83, bytes([docked | 8, current >> 8, current & 0xFF])
         if cmd == 0x04:
             addr = struct.unpack('>I', data[0:4])[0]
             return 0x84, bytes(self.flash[addr:addr + 32])
@@ -168,6 +183,8 @@ class Dock:
             if sum(self.flash[addr:addr + length]) & 0xFFFF != csum:
                 return 10, b''
             self.code_crc = crc16(self.flash[addr:addr + length])
+            self.version = new_version(self.flash, addr, self.version)
+            self.restarting = True
             return 0x88, b''
         if cmd in (0x09, 0x0D):
             if cmd == 0x09:
@@ -200,14 +217,20 @@ def frames(buf):
             yield frame[1], frame[3], frame[4:-3]
 
 
-def main():
-    link = sys.argv[1] if len(sys.argv) > 1 else '/tmp/tigercub-dock'
+def open_port(link):
+    """A new pseudo-terminal in raw mode, linked at link; its (master, slave)."""
     master, slave = pty.openpty()
     tty.setraw(slave)
     if os.path.lexists(link):
         os.remove(link)
     os.symlink(os.ttyname(slave), link)
     print(os.ttyname(slave), flush=True)
+    return master, slave
+
+
+def main():
+    link = sys.argv[1] if len(sys.argv) > 1 else '/tmp/tigercub-dock'
+    master, slave = open_port(link)
     dock, buf, inputs = Dock(), bytearray(), [master, sys.stdin]
 
     def toggle(*_):
@@ -233,6 +256,16 @@ def main():
                         body = bytes([slave_id, len(reply[1]) + 1, reply[0]]) + reply[1]
                         c = crc16(body)
                         os.write(master, b'\x02' + body + bytes([3, c >> 8, c & 0xFF]))
+                if dock.restarting:
+                    dock.restarting = False
+                    time.sleep(1)            # the last answer is read before the terminal goes
+                    buf.clear()
+                    os.close(master)
+                    os.close(slave)
+                    inputs.remove(master)
+                    master, slave = open_port(link)
+                    inputs.append(master)
+                    break
     finally:
         os.remove(link)
 
