@@ -59,7 +59,7 @@ namespace TigerCub
                 m.MessageFailedEvent += new DockMessage.MessageReceivedEventHandler(m_MessageFailedEvent);
                 _timer = new Timer(MessageTimeout, m, m.Timeout, Timeout.Infinite);
             }
-            log.Debug(Name + " send " + m.ToString());
+            log.Debug(Name + " send " + m.Command.ToString("X2"));
             // A failed send is left to the timeout.
             _comm.Send(m.FormatMessageToSend());
         }
@@ -106,7 +106,7 @@ namespace TigerCub
         private void MessageTimeout(object state)
         {
             DockMessage m = (DockMessage)state;
-            log.Debug(Name + " timeout " + m.ToString());
+            log.Debug(Name + " timeout " + m.Command.ToString("X2"));
             m.TimedOut = true;
             Finish(m, MessageTimeoutEvent);
         }
