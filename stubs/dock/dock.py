@@ -67,7 +67,7 @@ class Instrument:
         cfg[0x1A] = 0                                    # units ppm
         cfg[0x1C:0x1E] = b'\xff\xff'                     # screens enabled
         cfg[0x21] = 1                                    # auto start
-        struct.pack_into('<IH', cfg, 0x3C, seconds(now - datetime.timedelta(days=2)), 10)  # cal date, log interval
+        struct.pack_into('<I2xH', cfg, 0x3C, seconds(now - datetime.timedelta(days=2)), 10)  # cal date, log interval
         struct.pack_into('<8i', cfg, 0x44, 50000, 0, 100000, 0, 0, 0, 0, 0)              # alarms
         struct.pack_into('<H6i', cfg, 0x64, 21932, 0, 0, 100000, 0, 0, 100000)           # cal valid, cal data
         cfg[0x80:0x87] = b'Cub one'
@@ -76,9 +76,9 @@ class Instrument:
         cfg[0xE9:0xEB] = bytes([3, 1])                   # lamp 10.6 eV, EH40
         struct.pack_into('<HHII', cfg, 0xEC, 56, 56, 0xFFFFFFFF, 0xFFFFFFFF)  # weights, no STEL/TWA
         self.mem[0:256] = cfg
-        log = (run_records(0xFFFE, seconds(now - datetime.timedelta(days=3)), profile(90, 500)) +
+        log = (run_records(0xFFFE, seconds(now - datetime.timedelta(days=3)), profile(91, 500)) +
                run_records(0xFFFE, seconds(now - datetime.timedelta(days=1)), profile(45, 200)) +
-               run_records(0xFFFC, seconds(now - datetime.timedelta(hours=2)), profile(20, 1000)))
+               run_records(0xFFFC, seconds(now - datetime.timedelta(hours=2)), profile(21, 1000)))
         self.mem[STORESTART:STORESTART + len(log)] = log
 
     def clock(self):
@@ -128,7 +128,7 @@ class Instrument:
             end = STORESTART
             while self.mem[end:end + 2] != b'\xff\xff':
                 end += 64
-            recs = run_records(0xFFFC, self.clock(), profile(20, 1000))[:STOREEND - end]
+            recs = run_records(0xFFFC, self.clock(), profile(21, 1000))[:STOREEND - end]
             self.mem[end:end + len(recs)] = recs
             return 0x93, bytes([0])
         return 0x80, bytes([1])
