@@ -1349,9 +1349,7 @@ namespace TigerCub
                 cfg.Read(buf, 0, 2);
                 if (buf[0] > 4) PIDLamp = LampSetting.Unknown;
                 else PIDLamp = (LampSetting)buf[0];
-                // The STEL table accepts values up to 3 here, so a stored VME (4) or AGW (5) is
-                // read back as Unknown.
-                if (buf[1] > 3) STELTable = TWASTELSetting.Unknown;
+                if (buf[1] > 5) STELTable = TWASTELSetting.Unknown;
                 else STELTable = (TWASTELSetting)buf[1];
 
                 // Stel and Twa are read from the config only when the firmware is newer than

@@ -19,6 +19,7 @@ namespace TigerCub
         private readonly Queue<DockMessage> _queue = new Queue<DockMessage>();
         private readonly IComm _comm;
         private DockMessage _current;
+        private byte _request;
         private Timer _timer;
 
         public string Name { get; private set; }
@@ -55,6 +56,7 @@ namespace TigerCub
             {
                 if (_current != null || _queue.Count == 0) return;
                 m = _current = _queue.Dequeue();
+                _request = m.Command;
                 m.MessageReceivedEvent += new DockMessage.MessageReceivedEventHandler(m_MessageReceivedEvent);
                 m.MessageFailedEvent += new DockMessage.MessageReceivedEventHandler(m_MessageFailedEvent);
                 _timer = new Timer(MessageTimeout, m, m.Timeout, Timeout.Infinite);
@@ -93,8 +95,15 @@ namespace TigerCub
             SendNext();
         }
 
+        /// <summary>
+        /// A reply answers the request with its code | 0x80 (an instrument's inside it likewise,
+        /// or an error); any other is a late reply to a message that timed out, and this one waits
+        /// on for its own.
+        /// </summary>
         private void m_MessageReceivedEvent(DockMessage m)
         {
+            if (m.Command != (_request | 0x80) && m.Command != DockMessage.MSG_REPLYEEPROMFAIL) return;
+            if (m.Cub != null && m.Data != null && m.Data[0] != (m.Cub.Command | 0x80) && m.Data[0] != CubMessage.RPLY_ERROR) return;
             Finish(m, MessageReceivedEvent);
         }
 
