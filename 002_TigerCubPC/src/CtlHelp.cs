@@ -171,7 +171,7 @@ namespace TigerCubPC
             if (helpProcess == null)
             {
                 helpProcess = new Process();
-                helpProcess.StartInfo.FileName = helpFilePath;
+                helpProcess.StartInfo = Opener(helpFilePath);
                 helpProcess.Exited += new EventHandler(helpProcess_Exited);
                 helpProcess.EnableRaisingEvents = true;
 
@@ -198,15 +198,26 @@ namespace TigerCubPC
         private void LoadWebSupportWebSite()
         {
             webSupportProcess = new Process();
-            webSupportProcess.StartInfo.FileName = IniFile.IniReadString(optionsFilePath, "Help", "Service Centre", "http://www.instruments.example/ServiceSupport/AuthorisedServiceCentres/tabid/107/Default.aspx");
+            webSupportProcess.StartInfo = Opener(IniFile.IniReadString(optionsFilePath, "Help", "Service Centre", "http://www.instruments.example/ServiceSupport/AuthorisedServiceCentres/tabid/107/Default.aspx"));
             webSupportProcess.Start();
         }
 
         private void LoadAdobeWebSite()
         {
             adobeProcess = new Process();
-            adobeProcess.StartInfo.FileName = IniFile.IniReadString(optionsFilePath, "Help", "Adobe", "http://www.adobe.com/products/reader/");
+            adobeProcess.StartInfo = Opener(IniFile.IniReadString(optionsFilePath, "Help", "Adobe", "http://www.adobe.com/products/reader/"));
             adobeProcess.Start();
+        }
+
+        /// <summary>
+        /// Hands an address to the system's opener. Mono cannot shell-open an address (Process.Start
+        /// throws "Cannot find the specified file"), so off Windows it goes to xdg-open.
+        /// </summary>
+        private static ProcessStartInfo Opener(string address)
+        {
+            if (Environment.OSVersion.Platform != PlatformID.Unix)
+                return new ProcessStartInfo(address);
+            return new ProcessStartInfo("xdg-open", "\"" + address + "\"");
         }
 
         void helpProcess_Exited(object sender, EventArgs e)

@@ -31,11 +31,10 @@ namespace TigerCubPC
             MinimizeBox = false;
             MaximizeBox = false;
             ShowInTaskbar = false;
-            AutoSize = true;
-            AutoSizeMode = AutoSizeMode.GrowAndShrink;
 
             _buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, AutoSize = true, FlowDirection = FlowDirection.RightToLeft };
-            Controls.Add(new Label { Text = text, AutoSize = true, MaximumSize = new Size(480, 0), Dock = DockStyle.Top, Padding = new Padding(12) });
+            Label label = new Label { Text = text, AutoSize = true, MaximumSize = new Size(480, 0), Location = new Point(12, 12) };
+            Controls.Add(label);
             Controls.Add(_buttons);
 
             // Added right to left, so the first added is the rightmost.
@@ -50,6 +49,9 @@ namespace TigerCubPC
             {
                 AcceptButton = AddButton(global::Language.Language.OK, DialogResult.OK);
             }
+            ActiveControl = (Control)AcceptButton;
+            Size text_size = label.GetPreferredSize(new Size(480, 0));
+            ClientSize = new Size(System.Math.Max(text_size.Width, _buttons.PreferredSize.Width) + 24, text_size.Height + 24 + _buttons.PreferredSize.Height);
         }
 
         private Button AddButton(string text, DialogResult result)
