@@ -1,11 +1,42 @@
+using System;
+using System.IO;
 using System.Linq;
+using System.Reflection;
+using Configuration;
+using TigerCub;
 using System.Windows.Forms;
 using Xunit;
 
 namespace TigerCubPC.Tests
 {
-    public class MainFormTests
+    public class MainFormTests : IDisposable
     {
+        readonly string _savedIni = Folders.OptionsIniFile, _savedRoot = Folders.TigerCubsRoot;
+
+        public MainFormTests()
+        {
+            // The folders as Program sets them beside the program, with an options.ini that
+            // names no dock and no server.
+            Folders.OptionsIniFile = Path.Combine(Path.GetTempPath(), "mainform" + Guid.NewGuid().ToString("N") + ".ini");
+            Folders.TigerCubsRoot = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Cubs");
+        }
+
+        public void Dispose()
+        {
+            Folders.OptionsIniFile = _savedIni;
+            Folders.TigerCubsRoot = _savedRoot;
+            // The program's singletons outlive the closed window: its handlers come off them, or
+            // later tests' events would reach disposed controls.
+            foreach (object source in new object[] { Cubs.Get(), DockingStationManager.Instance, DockDevices.Instance, Upgrade.UpgradeChecker.GetChecker() })
+            {
+                foreach (FieldInfo field in source.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+                {
+                    if (field.GetValue(source) is Delegate handlers)
+                        field.SetValue(source, handlers.GetInvocationList().Where(h => !(h.Target is Control)).Aggregate((Delegate)null, Delegate.Combine));
+                }
+            }
+        }
+
         [Fact]
         public void ToolbarShowsEachViewAndBackForwardReplayTheLastTen()
         {
