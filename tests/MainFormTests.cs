@@ -58,6 +58,7 @@ namespace TigerCubPC.Tests
                 Assert.Equal("preferences", shown());
                 Assert.True(forward.Enabled);
             }
+            LogAndDockScreenTests.DropDisposedHandlers();
         }
     }
 }

@@ -66,7 +66,9 @@ namespace TigerCub
         public void CloseHandle()
         {
             _closed = true;
-            if (_write != null) _write.Close();
+            // A write that failed as the dock went leaves its bytes buffered, and closing then
+            // throws again; the port is gone either way.
+            try { if (_write != null) _write.Close(); } catch (IOException) { }
             if (_read != null) _read.Close();
         }
 
