@@ -186,6 +186,7 @@ namespace TigerCubPC.Tests
         {
             Drop(Cubs.Get(), "CubEvent", "CubEvent");
             Drop(DockingStationManager.Instance, "_dockingStationEvent", "DockingStationEvent");
+            Drop(Upgrade.UpgradeChecker.GetChecker(), "NewVersionDownloadedEvent", "NewVersionDownloadedEvent");
         }
 
         static void Drop(object source, string field, string name)

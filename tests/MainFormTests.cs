@@ -1,9 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Configuration;
-using TigerCub;
 using System.Windows.Forms;
 using Xunit;
 
@@ -25,16 +23,8 @@ namespace TigerCubPC.Tests
         {
             Folders.OptionsIniFile = _savedIni;
             Folders.TigerCubsRoot = _savedRoot;
-            // The program's singletons outlive the closed window: its handlers come off them, or
-            // later tests' events would reach disposed controls.
-            foreach (object source in new object[] { Cubs.Get(), DockingStationManager.Instance, DockDevices.Instance, Upgrade.UpgradeChecker.GetChecker() })
-            {
-                foreach (FieldInfo field in source.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
-                {
-                    if (field.GetValue(source) is Delegate handlers)
-                        field.SetValue(source, handlers.GetInvocationList().Where(h => !(h.Target is Control)).Aggregate((Delegate)null, Delegate.Combine));
-                }
-            }
+            // The closed window's handlers come off the program's singletons.
+            LogAndDockScreenTests.DropDisposedHandlers();
         }
 
         [Fact]
@@ -89,7 +79,6 @@ namespace TigerCubPC.Tests
                 Assert.Equal("preferences", shown());
                 Assert.True(forward.Enabled);
             }
-            LogAndDockScreenTests.DropDisposedHandlers();
         }
     }
 }
