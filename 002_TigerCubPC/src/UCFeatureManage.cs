@@ -53,8 +53,9 @@ namespace TigerCubPC
             if (String.IsNullOrEmpty(_serialNo))
                 return;
 
-            _licence = new InstrumentLicence();
-            _licence.LoadFromFile("", Path.Combine(Folders.InstrumentFolder(_serialNo), "Features.isu"));
+            // Loaded under the serial number, so that the licence sent names its instrument.
+            _licence = new InstrumentLicence(_serialNo);
+            _licence.LoadFromFile(_serialNo, Path.Combine(Folders.InstrumentFolder(_serialNo), "Features.isu"));
 
             if (_licence.Features != null)
             {
