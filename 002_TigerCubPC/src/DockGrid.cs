@@ -196,11 +196,6 @@ namespace TigerCubPC
                     case CommsStage.WritingUpgrade3:
                         firmware.Progress( Language.Language.Writing, args.Offset, args.Total );
                         break;
-                    case CommsStage.WrittenUpgrade:
-                        firmware.Progress( "", 100, 100 );
-                        // The dock restarts on its new code; its version is read again.
-                        station.ReadCodeInfo();
-                        break;
                     case CommsStage.WritingUpgradeFailed:
                         firmware.Progress( "", 100, 100 );
                         firmware.SetText( Language.Language.UpgradeFailed );
