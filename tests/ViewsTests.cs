@@ -18,7 +18,7 @@ namespace TigerCubPC.Tests
     {
         readonly WebServiceFixture _ws;
         readonly string _dir = Path.Combine(Path.GetTempPath(), "views2-" + Guid.NewGuid().ToString("N"));
-        readonly string[] _saved = { Folders.OptionsIniFile, Folders.TigerCubsRoot, Folders.LogRoot };
+        readonly string[] _saved = { Folders.OptionsIniFile, Folders.TigerCubsRoot, Folders.LogRoot, Folders.Updates };
 
         public ViewsTests(WebServiceFixture ws)
         {
@@ -34,6 +34,7 @@ namespace TigerCubPC.Tests
             Folders.OptionsIniFile = _saved[0];
             Folders.TigerCubsRoot = _saved[1];
             Folders.LogRoot = _saved[2];
+            Folders.Updates = _saved[3];
             Directory.Delete(_dir, true);
         }
 
