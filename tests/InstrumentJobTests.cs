@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -31,18 +32,12 @@ namespace TigerCubPC.Tests
         readonly BlockingCollection<CommsStage> _stages = new BlockingCollection<CommsStage>();
         readonly AutoResetEvent _left = new AutoResetEvent(false);
         Cub _cub;
-        static bool _logged;
 
         public InstrumentJobTests()
         {
             string root = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(root, "stubs", "dock", "dock.py"))) root = Path.GetDirectoryName(root);
-            string tables = Path.Combine(Folders.TigerCubsRoot, "Data");
-            if (!Directory.Exists(tables)) tables = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Cubs", "Data");
-            Directory.CreateDirectory(Path.Combine(_dir, "Cubs", "Data"));
-            foreach (string f in Directory.GetFiles(tables))
-                File.Copy(f, Path.Combine(_dir, "Cubs", "Data", Path.GetFileName(f)));
-            Folders.TigerCubsRoot = Path.Combine(_dir, "Cubs");
+            Tables(_dir);
             // Its folder, as a known instrument has one.
             Directory.CreateDirectory(Folders.InstrumentFolder(Serial));
             Folders.OptionsIniFile = Path.Combine(_dir, "options.ini");
@@ -52,13 +47,13 @@ namespace TigerCubPC.Tests
             _standIn.StandardOutput.ReadLine();
             foreach (string p in Prefs) Preferences.Set(p, 0);
             Cubs.Get().CubEvent += CubEvent;
-            if (!_logged) { _logged = true; var fa = new log4net.Appender.FileAppender { File = "/tmp/jobtest.log", Layout = new log4net.Layout.PatternLayout("%date{HH:mm:ss,fff} [%thread] %logger{1} %message%newline"), AppendToFile = true }; fa.ActivateOptions(); log4net.Config.BasicConfigurator.Configure(fa); }
         }
 
         public void Dispose()
         {
             Cubs.Get().CubEvent -= CubEvent;
             if (_cub != null) _cub.ProgessEvent -= Progress;
+            Close(_cub, _forms);
             if (_tapped != null)
             {
                 typeof(Cubs).GetMethod("CubDeparted", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Cubs.Get(), new object[] { Serial });
@@ -67,11 +62,37 @@ namespace TigerCubPC.Tests
             Type("quit");
             _standIn.WaitForExit(5000);
             for (int i = 0; i < 50 && DockingStationManager.Instance.GetStation(_link) != null; i++) Thread.Sleep(100);
+            // Known no more: its folder goes with this test's.
+            Cubs.Get().TheCubs.RemoveAll(c => c.SerialNo == Serial);
             foreach (string p in Prefs) Preferences.Set(p, 10);
             foreach (string p in Actions) Preferences.Set(p, false);
             Folders.OptionsIniFile = _saved[0];
             Folders.TigerCubsRoot = _saved[1];
             Directory.Delete(_dir, true);
+        }
+
+        /// <summary>
+        /// The instruments' folder in dir, with the shipped sensor and gas tables, read afresh:
+        /// each is read once, and another test may have read it from a folder without one.
+        /// </summary>
+        internal static void Tables(string dir)
+        {
+            Folders.TigerCubsRoot = Path.Combine(dir, "Cubs");
+            Directory.CreateDirectory(Path.Combine(Folders.TigerCubsRoot, "Data"));
+            foreach (string f in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Cubs", "Data")))
+                File.Copy(f, Path.Combine(Folders.TigerCubsRoot, "Data", Path.GetFileName(f)));
+            typeof(SensorTable).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            typeof(Gastable).GetField("_english", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        }
+
+        /// <summary>The config pages' forms closed, their pages no longer listening to cub.</summary>
+        internal static void Close(Cub cub, List<Form> forms)
+        {
+            foreach (Form f in forms)
+            {
+                cub.FeatureEvent -= (Cub.FeatureEventDelegate)Delegate.CreateDelegate(typeof(Cub.FeatureEventDelegate), f.Controls[0], "_cub_FeatureEvent");
+                f.Dispose();
+            }
         }
 
         void CubEvent(CubEventArgs a)
@@ -99,10 +120,16 @@ namespace TigerCubPC.Tests
         List<CommsStage> Until(params CommsStage[] ends)
         {
             List<CommsStage> seen = new List<CommsStage>();
+            Stopwatch waited = Stopwatch.StartNew();
             CommsStage s;
             do
             {
-                Assert.True(_stages.TryTake(out s, 90000), "no " + ends[0] + " after " + string.Join(",", seen.Distinct()));
+                // The screens' handlers Invoke onto this thread.
+                while (!_stages.TryTake(out s, 50))
+                {
+                    Application.DoEvents();
+                    Assert.True(waited.ElapsedMilliseconds < 90000, "no " + ends[0] + " after " + string.Join(",", seen.Distinct()));
+                }
                 seen.Add(s);
             } while (!ends.Contains(s));
             return seen;
@@ -128,7 +155,7 @@ namespace TigerCubPC.Tests
             return Until(CommsStage.PostDownloadDone);
         }
 
-        static T Find<T>(Control owner, string name) where T : Control
+        internal static T Find<T>(Control owner, string name) where T : Control
         {
             return (T)owner.Controls.Find(name, true)[0];
         }
@@ -149,9 +176,17 @@ namespace TigerCubPC.Tests
             timer.Start();
         }
 
-        static CtlCubConfig ConfigPage(Cub cub)
+        readonly List<Form> _forms = new List<Form>();
+
+        CtlCubConfig ConfigPage(Cub cub)
+        {
+            return ConfigPage(cub, _forms);
+        }
+
+        internal static CtlCubConfig ConfigPage(Cub cub, List<Form> forms)
         {
             Form form = new Form { Size = new System.Drawing.Size(1000, 800) };
+            forms.Add(form);
             CtlCubConfig page = new CtlCubConfig { Dock = DockStyle.Fill };
             form.Controls.Add(page);
             form.Show();
@@ -388,6 +423,7 @@ namespace TigerCubPC.Tests
 
             Assert.Equal(CommsStage.CalibrationFailed, seen.Last());
             // Zero gas (G3), span gas (G2), then all closed.
+            SpinWait.SpinUntil(() => tap.Valves().Length == 3, 5000);
             Assert.Equal(new byte[] { 0x05, 0x0A, 0x00 }, tap.Valves());
             Assert.False(cub.IsCalValid);
             Assert.False(cub.Busy);
@@ -402,9 +438,137 @@ namespace TigerCubPC.Tests
             List<CommsStage> seen = Until(CommsStage.CalibrationFailed, CommsStage.CalibratedZero);
 
             Assert.Equal(CommsStage.CalibrationFailed, seen.Last());
+            SpinWait.SpinUntil(() => tap.Valves().Length == 2, 5000);
             Assert.Equal(new byte[] { 0x05, 0x00 }, tap.Valves());
             Assert.False(cub.IsCalValid);
             Assert.False(cub.Busy);
+        }
+    }
+
+    /// <summary>The rules the jobs rest on that need no instrument.</summary>
+    public class InstrumentRuleTests : IDisposable
+    {
+        readonly string _dir = Path.Combine(Path.GetTempPath(), "ruletest" + Guid.NewGuid().ToString("N"));
+        readonly string _savedRoot = Folders.TigerCubsRoot;
+        readonly List<Form> _forms = new List<Form>();
+        Cub _cub;
+
+        public InstrumentRuleTests()
+        {
+            InstrumentJobTests.Tables(_dir);
+        }
+
+        public void Dispose()
+        {
+            if (_cub != null) InstrumentJobTests.Close(_cub, _forms);
+            Folders.TigerCubsRoot = _savedRoot;
+            Directory.Delete(_dir, true);
+        }
+
+        /// <summary>A known instrument whose configuration names the PID sensor and holds zeros.</summary>
+        Cub Instrument(string serial)
+        {
+            byte[] cfg = new byte[256];
+            Encoding.ASCII.GetBytes("PID").CopyTo(cfg, 0);
+            Directory.CreateDirectory(Folders.InstrumentFolder(serial));
+            File.WriteAllBytes(Folders.InstrumentConfig(serial), cfg);
+            return _cub = new Cub(serial);
+        }
+
+        [Fact]
+        public void ConfigurationEncodedIsDecodedToTheSameValues()
+        {
+            Cub cub = Instrument("C0E1");
+            cub.Name = "Tank farm";
+            cub.PIDGas = "Toluene";
+            cub.PIDCalGas = "Isobutylene";
+            cub.PIDFactor = 500;
+            cub.PIDCalFactor = 1000;
+            cub.PIDLamp = Cub.LampSetting.Lamp10_2;
+            cub.STELTable = Cub.TWASTELSetting.AGW;
+            cub.Units = SensorTableLine.UNITS.MGM3;
+            int[] alarms = { 25000, 1, 50500, 2, 100000, 3, 50000, 4 };
+            cub.LowAlarm1 = alarms[0]; cub.LowAlarm2 = alarms[1];
+            cub.HighAlarm1 = alarms[2]; cub.HighAlarm2 = alarms[3];
+            cub.STELAlarm1 = alarms[4]; cub.STELAlarm2 = alarms[5];
+            cub.TWAAlarm1 = alarms[6]; cub.TWAAlarm2 = alarms[7];
+            cub.LogInterval = 90;
+            cub.CalSpanValue1 = cub.CalSpanValue2 = 250000;
+            cub.CalDate = new DateTime(2024, 5, 6, 7, 8, 9);
+            cub.CalValidMarker = 21932;
+            cub.AudioVolume = 2;
+            cub.Vibrate = false;
+            cub.AlarmLatch = true;
+            cub.AudioConfig = (byte)(AudioConfig.Alarm | AudioConfig.Key);
+            cub.ScreenEnables = 0x0013;
+            cub.HomeScreen = 2;
+            cub.AutoStart = true;
+            File.WriteAllBytes(Folders.InstrumentConfig("C0E1"), cub.EncodeRawConfig());
+
+            Cub read = new Cub("C0E1");
+            Assert.Equal("Tank farm", read.Name);
+            Assert.Equal("Toluene", read.PIDGas);
+            Assert.Equal("Isobutylene", read.PIDCalGas);
+            Assert.Equal(500, read.PIDFactor);
+            Assert.Equal(1000, read.PIDCalFactor);
+            Assert.Equal(Cub.LampSetting.Lamp10_2, read.PIDLamp);
+            Assert.Equal(Cub.TWASTELSetting.AGW, read.STELTable);
+            Assert.Equal(SensorTableLine.UNITS.MGM3, read.Units);
+            Assert.Equal(alarms, new[] { read.LowAlarm1, read.LowAlarm2, read.HighAlarm1, read.HighAlarm2, read.STELAlarm1, read.STELAlarm2, read.TWAAlarm1, read.TWAAlarm2 });
+            Assert.Equal(50.5, read.HighAlarmAsDouble);
+            Assert.Equal(90, read.LogInterval);
+            Assert.Equal(250000, read.CalSpanValue1);
+            Assert.Equal("250", read.CalSpan);
+            Assert.Equal(new DateTime(2024, 5, 6, 7, 8, 9), read.CalDate);
+            Assert.True(read.IsCalValid);
+            Assert.Equal(2, read.AudioVolume);
+            Assert.False(read.Vibrate);
+            Assert.True(read.AlarmLatch);
+            Assert.Equal(cub.AudioConfig, read.AudioConfig & 0x0F);
+            Assert.Equal(0x0013, read.ScreenEnables);
+            Assert.Equal(2, read.HomeScreen);
+            Assert.True(read.AutoStart);
+            Assert.Same(SensorTable.Instance.Table[0], read.FindSensorTabledata());
+        }
+
+        [Fact]
+        public void ExposureAlarmsAreHeldToTheGasTableLimitsOfTheChosenStandard()
+        {
+            Cub cub = Instrument("C0E2");
+            cub.PIDGas = "Toluene";
+            cub.STELTable = Cub.TWASTELSetting.EH40;
+            cub.HighAlarm1 = 100000;
+            cub.LowAlarm1 = 50000;
+            cub.STELAlarm1 = 500000;
+            cub.TWAAlarm1 = 0;
+            CtlCubConfig page = InstrumentJobTests.ConfigPage(cub, _forms);
+            NumericUpDown stel = InstrumentJobTests.Find<NumericUpDown>(page, "udSTELAlarm");
+            NumericUpDown twa = InstrumentJobTests.Find<NumericUpDown>(page, "udTWAAlarm");
+
+            // Toluene under EH40: STEL 100 ppm, TWA 50 ppm; a zero alarm is raised to the least step.
+            Assert.Equal(100, stel.Value);
+            Assert.Equal(0.1M, twa.Value);
+
+            InstrumentJobTests.Find<RadioButton>(page, "rbNIOSH").Checked = true;
+            Assert.Equal(150, stel.Value);
+            Assert.Equal(100, twa.Value);
+            stel.Value = 1000;
+            Assert.Equal(150, stel.Value);
+
+            // AGW sets no STEL: none is held.
+            InstrumentJobTests.Find<RadioButton>(page, "rbAGW").Checked = true;
+            Assert.Equal(50, twa.Value);
+            stel.Value = 1000;
+            Assert.Equal(1000, stel.Value);
+
+            InstrumentJobTests.Find<ComboBox>(page, "cbPIDGas").SelectedItem = "Ammonia";
+            InstrumentJobTests.Find<RadioButton>(page, "rbEH40").Checked = true;
+            Assert.Equal(35, stel.Value);
+            Assert.Equal(25, twa.Value);
+
+            // The low alarm is held at or below the high one.
+            InstrumentJobTests.Find<NumericUpDown>(page, "udLowAlarm1").Value = 200;
+            Assert.Equal(100, InstrumentJobTests.Find<NumericUpDown>(page, "udLowAlarm1").Value);
         }
     }
 }

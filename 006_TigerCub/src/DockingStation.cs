@@ -769,20 +769,23 @@ namespace TigerCub
                 del(this, status);
             }
 
-            // Handlers run first. Then the reply-handling thread is blocked for one second before
-            // the instrument is queried.
+            // Handlers run first. The instrument is queried one second later, on its own thread,
+            // so that replies to the dock are read meanwhile.
             if (status)
             {
                 log.Debug("DockingStation seen Cub arrived - queuing initial messages");
-                // a bit of a cheat - allow a second for the code to switch from upgrade to normal mode before
-                // polling the Cub
-                Thread.Sleep(1000);
-                if (Cub != null)
+                new Thread(() =>
                 {
-                    Cub.ReadID();
-                    Cub.ReadCodeInfo();
-                    Cub.GetBattery();
-                }
+                    // a bit of a cheat - allow a second for the code to switch from upgrade to normal mode before
+                    // polling the Cub
+                    Thread.Sleep(1000);
+                    if (Cub != null)
+                    {
+                        Cub.ReadID();
+                        Cub.ReadCodeInfo();
+                        Cub.GetBattery();
+                    }
+                }) { IsBackground = true }.Start();
             }
             else
             {
