@@ -46,6 +46,10 @@ namespace TigerCubPC.Tests
                 { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true });
             _standIn.StandardOutput.ReadLine();
             foreach (string p in Prefs) Preferences.Set(p, 0);
+            // Screens other tests have closed listen no more.
+            Delegate all = (Delegate)typeof(Cubs).GetField("CubEvent", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Cubs.Get());
+            foreach (Delegate d in all == null ? new Delegate[0] : all.GetInvocationList())
+                if (d.Target is Control && !((Control)d.Target).IsHandleCreated) Cubs.Get().CubEvent -= (Cubs.CubEventHandler)d;
             Cubs.Get().CubEvent += CubEvent;
         }
 
