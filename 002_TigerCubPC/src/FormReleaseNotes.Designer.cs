@@ -25,13 +25,15 @@ namespace TigerCubPC
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FormReleaseNotes));
-            this.webBrowser1 = new System.Windows.Forms.WebBrowser();
+            this.webBrowser1 = new System.Windows.Forms.TextBox();
             this.SuspendLayout();
             // 
             // webBrowser1
             // 
             this.webBrowser1.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.webBrowser1.IsWebBrowserContextMenuEnabled = false;
+            this.webBrowser1.Multiline = true;
+            this.webBrowser1.ReadOnly = true;
+            this.webBrowser1.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
             this.webBrowser1.Location = new System.Drawing.Point(0, 0);
             this.webBrowser1.MinimumSize = new System.Drawing.Size(20, 20);
             this.webBrowser1.Name = "webBrowser1";
@@ -53,6 +55,6 @@ namespace TigerCubPC
 
         #endregion
 
-        private System.Windows.Forms.WebBrowser webBrowser1;
+        private System.Windows.Forms.TextBox webBrowser1;
     }
 }

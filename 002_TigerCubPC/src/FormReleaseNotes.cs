@@ -22,9 +22,8 @@ namespace TigerCubPC
         /// <param name="text"></param>
         public void SetText(string text)
         {
-            // The notes are rendered as HTML in the embedded browser, so plain text loses its line
-            // breaks.
-            webBrowser1.DocumentText = text;
+            // Shown as plain text: Mono's WebBrowser has no engine here and showed nothing.
+            webBrowser1.Text = text;
         }
     }
 }
