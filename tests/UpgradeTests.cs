@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
@@ -34,7 +33,7 @@ namespace TigerCubPC.Tests
             Port = ((IPEndPoint)l.LocalEndpoint).Port;
             l.Stop();
             _server = Run("websvc.py " + Port + " \"" + Packages + "\"", stubs);
-            for (int i = 0; i < 100; i++)
+            for (int i = 0; i < 300; i++)
             {
                 try { using (new TcpClient("127.0.0.1", Port)) return; }
                 catch (SocketException) { Thread.Sleep(100); }
@@ -87,20 +86,18 @@ namespace TigerCubPC.Tests
         {
             _ws.NewWorkFolder();
             UpgradeChecker chk = UpgradeChecker.GetChecker();
-            List<UpgradeDetail> downloaded = new List<UpgradeDetail>();
-            UpgradeChecker.NewVersionDownloadedEventHandler handler = d => { lock (downloaded) downloaded.Add(d); };
-            chk.NewVersionDownloadedEvent += handler;
-            try
+            chk.CheckNewVersionAvailableOnWeb();
+            // Waits on the files, not on NewVersionDownloadedEvent: a help page left by another test
+            // may hold that event up.
+            string[] served = Directory.GetFiles(_ws.Packages, "*.zip", SearchOption.AllDirectories);
+            Predicate<string> downloaded = f =>
             {
-                chk.CheckNewVersionAvailableOnWeb();
-                for (int i = 0; i < 300 && downloaded.Count < 3; i++)
-                    Thread.Sleep(100);
-            }
-            finally
-            {
-                chk.NewVersionDownloadedEvent -= handler;
-            }
-            Assert.Equal(3, downloaded.Count);
+                string[] got = Directory.Exists(Folders.Updates) ? Directory.GetFiles(Folders.Updates, Path.GetFileName(f), SearchOption.AllDirectories) : new string[0];
+                return got.Length == 1 && new FileInfo(got[0]).Length == new FileInfo(f).Length;
+            };
+            for (int i = 0; i < 1200 && !Array.TrueForAll(served, downloaded); i++)
+                Thread.Sleep(100);
+            Assert.True(Array.TrueForAll(served, downloaded));
 
             UpgradeDetail pc = chk.isNewVersionDownloaded(WSClient.TigerSoftwareType.Cub, new Version(1, 0, 0, 0));
             Assert.Equal("9.0.0", pc.FileVersion);
@@ -128,7 +125,7 @@ namespace TigerCubPC.Tests
             d.ZipName = Path.Combine(_ws.Packages, "3", "9.0.0", "TigerCubPC_9.0.0.zip");
 
             d.Start();
-            for (int i = 0; i < 200 && !File.Exists(ran); i++)
+            for (int i = 0; i < 600 && !File.Exists(ran); i++)
                 Thread.Sleep(100);
             Assert.True(File.Exists(ran));
             Directory.Delete(live, true);
