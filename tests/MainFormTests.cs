@@ -1,11 +1,32 @@
+using System;
+using System.IO;
 using System.Linq;
+using Configuration;
 using System.Windows.Forms;
 using Xunit;
 
 namespace TigerCubPC.Tests
 {
-    public class MainFormTests
+    public class MainFormTests : IDisposable
     {
+        readonly string _savedIni = Folders.OptionsIniFile, _savedRoot = Folders.TigerCubsRoot;
+
+        public MainFormTests()
+        {
+            // The folders as Program sets them beside the program, with an options.ini that
+            // names no dock and no server.
+            Folders.OptionsIniFile = Path.Combine(Path.GetTempPath(), "mainform" + Guid.NewGuid().ToString("N") + ".ini");
+            Folders.TigerCubsRoot = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Cubs");
+        }
+
+        public void Dispose()
+        {
+            Folders.OptionsIniFile = _savedIni;
+            Folders.TigerCubsRoot = _savedRoot;
+            // The closed window's handlers come off the program's singletons.
+            LogAndDockScreenTests.DropDisposedHandlers();
+        }
+
         [Fact]
         public void ToolbarShowsEachViewAndBackForwardReplayTheLastTen()
         {
