@@ -86,9 +86,9 @@ namespace TigerCubPC.Tests
         {
             _ws.NewWorkFolder();
             UpgradeChecker chk = UpgradeChecker.GetChecker();
-            chk.CheckNewVersionAvailableOnWeb();
-            // Waits on the files, not on NewVersionDownloadedEvent: a help page left by another test
-            // may hold that event up.
+            // Waits on the files, not on NewVersionDownloadedEvent, and polls again as Help's "Poll
+            // Website now" does: a help page left by another test may hold that event up, and its
+            // checks may take the versions as fetched into that test's folder.
             string[] served = Directory.GetFiles(_ws.Packages, "*.zip", SearchOption.AllDirectories);
             Predicate<string> downloaded = f =>
             {
@@ -96,7 +96,11 @@ namespace TigerCubPC.Tests
                 return got.Length == 1 && new FileInfo(got[0]).Length == new FileInfo(f).Length;
             };
             for (int i = 0; i < 1200 && !Array.TrueForAll(served, downloaded); i++)
+            {
+                if (i % 50 == 0)
+                    chk.CheckNewVersionAvailableOnWeb();
                 Thread.Sleep(100);
+            }
             Assert.True(Array.TrueForAll(served, downloaded));
 
             UpgradeDetail pc = chk.isNewVersionDownloaded(WSClient.TigerSoftwareType.Cub, new Version(1, 0, 0, 0));
