@@ -20,6 +20,7 @@ namespace TigerCubPC.Tests
         {
             public List<byte[]> Sent = new List<byte[]>();
             public Func<int, byte[]> Reply;
+            public int Delay = 50;
             public event CommByteReceivedHandler CommByteReceived;
             public void Close() { }
             public bool Send(byte[] b)
@@ -27,7 +28,7 @@ namespace TigerCubPC.Tests
                 lock (Sent) Sent.Add(b);
                 byte[] reply = Reply(Sent.Count);
                 if (reply != null)
-                    Task.Run(() => { Thread.Sleep(50); foreach (byte x in reply) CommByteReceived(x); });
+                    Task.Run(() => { Thread.Sleep(Delay); foreach (byte x in reply) CommByteReceived(x); });
                 return true;
             }
         }
@@ -55,6 +56,33 @@ namespace TigerCubPC.Tests
             Assert.True(done.WaitOne(5000));
             Assert.Equal(new[] { "received 131 09-01-2C", "failed 135", "timeout 9 True" }, events);
             Assert.Equal(new byte[] { DockMessage.MSG_STATUS, DockMessage.MSG_CODEINFO, DockMessage.MSG_SETLED }, link.Sent.ConvertAll(f => f[3]).ToArray());
+        }
+
+        [Fact]
+        public void ConnectorDropsTheLateRepliesOfTimedOutMessages()
+        {
+            Func<byte, byte[], byte[]> frame = (c, d) => new DockMessage { Command = c, Data = d }.FormatMessageToSend();
+            var link = new Link { Delay = 500 };
+            link.Reply = n => n == 1 ? frame(DockMessage.MSG_STATUSREPLY, new byte[] { 9, 1, 0x2C })
+                            : n == 2 ? frame(DockMessage.MSG_PASSTHROUGHREPLY, new byte[] { CubMessage.RPLY_READBATTERY, 2, 87, 0 })
+                            : frame(DockMessage.MSG_PASSTHROUGHREPLY, new byte[] { CubMessage.RPLY_READ_EEPROM, 1, 0x50 });
+            var connector = new CubConnector(link, "link");
+            var events = new List<string>();
+            var done = new ManualResetEvent(false);
+            connector.MessageReceivedEvent += m => { events.Add("received " + m.Command + " " + BitConverter.ToString(m.Data)); done.Set(); };
+            connector.MessageTimeoutEvent += m => events.Add("timeout " + m.Command);
+
+            // The status read and the battery read time out; their replies come in while the
+            // configuration read waits for its own.
+            connector.SendMessage(new DockMessage { Command = DockMessage.MSG_STATUS, Timeout = 100 });
+            foreach (byte c in new byte[] { CubMessage.MSG_READBATTERY, CubMessage.MSG_READ_EEPROM })
+            {
+                var cub = new CubMessage { Command = c };
+                connector.SendMessage(new DockMessage { Command = DockMessage.MSG_PASSTHROUGH, Cub = cub, Data = cub.FormatMessageToSend(), Timeout = c == 1 ? 5000 : 100 });
+            }
+
+            Assert.True(done.WaitOne(5000));
+            Assert.Equal(new[] { "timeout 3", "timeout 2", "received 130 81-01-50" }, events);
         }
 
         [Fact]

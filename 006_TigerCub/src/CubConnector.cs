@@ -19,6 +19,7 @@ namespace TigerCub
         private readonly Queue<DockMessage> _queue = new Queue<DockMessage>();
         private readonly IComm _comm;
         private DockMessage _current;
+        private byte _sent;
         private Timer _timer;
 
         public string Name { get; private set; }
@@ -55,6 +56,7 @@ namespace TigerCub
             {
                 if (_current != null || _queue.Count == 0) return;
                 m = _current = _queue.Dequeue();
+                _sent = m.Command;
                 m.MessageReceivedEvent += new DockMessage.MessageReceivedEventHandler(m_MessageReceivedEvent);
                 m.MessageFailedEvent += new DockMessage.MessageReceivedEventHandler(m_MessageFailedEvent);
                 _timer = new Timer(MessageTimeout, m, m.Timeout, Timeout.Infinite);
@@ -95,7 +97,27 @@ namespace TigerCub
 
         private void m_MessageReceivedEvent(DockMessage m)
         {
+            // The late reply to a message that timed out answers another request: it is dropped,
+            // and m waits on for its own reply or its timeout.
+            if (m == _current && !Answers(m))
+            {
+                log.Debug(Name + " dropped reply " + m.Command.ToString("X2") + " to " + _sent.ToString("X2"));
+                m.Command = _sent;
+                return;
+            }
             Finish(m, MessageReceivedEvent);
+        }
+
+        /// <summary>
+        /// A reply answers the request sent when its command is the request's with bit 7 set (or
+        /// the EEPROM fail reply, to a dock request), and a pass-through's instrument reply is the
+        /// instrument command's with bit 7 set, or its error reply.
+        /// </summary>
+        private bool Answers(DockMessage m)
+        {
+            if (m.Command == DockMessage.MSG_REPLYEEPROMFAIL) return m.Cub == null;
+            if (m.Command != (_sent | 0x80)) return false;
+            return m.Cub == null || m.Data[0] == (m.Cub.Command | 0x80) || m.Data[0] == CubMessage.RPLY_ERROR;
         }
 
         private void m_MessageFailedEvent(DockMessage m)
