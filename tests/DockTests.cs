@@ -14,7 +14,7 @@ namespace TigerCubPC.Tests
     {
         /// <summary>
         /// A link that records what is sent and answers each frame, later and on another thread,
-        /// with the bytes Reply gives (none for null).
+        /// with the bytes Reply gives (none for null), one reply at a time as a port's reading thread.
         /// </summary>
         class Link : IComm
         {
@@ -28,7 +28,7 @@ namespace TigerCubPC.Tests
                 lock (Sent) Sent.Add(b);
                 byte[] reply = Reply(Sent.Count);
                 if (reply != null)
-                    Task.Run(() => { Thread.Sleep(Delay); foreach (byte x in reply) CommByteReceived(x); });
+                    Task.Run(() => { Thread.Sleep(Delay); lock (this) foreach (byte x in reply) CommByteReceived(x); });
                 return true;
             }
         }
@@ -83,6 +83,28 @@ namespace TigerCubPC.Tests
 
             Assert.True(done.WaitOne(5000));
             Assert.Equal(new[] { "timeout 3", "timeout 2", "received 130 81-01-50" }, events);
+        }
+
+        [Fact]
+        public void ConnectorSendsNothingWhileAReplyIsHandled()
+        {
+            var link = new Link();
+            link.Reply = n => new DockMessage { Command = (byte)(link.Sent[n - 1][3] | 0x80), Data = new byte[4] }.FormatMessageToSend();
+            var connector = new CubConnector(link, "link");
+            var events = new List<string>();
+            var handling = new ManualResetEvent(false);
+            var done = new ManualResetEvent(false);
+            // The status reply is held on the reading thread as a docked instrument's is for 1 s,
+            // while the code info read is asked for from another thread.
+            connector.MessageReceivedEvent += m => { events.Add("received " + m.Command); if (m.Command == DockMessage.MSG_STATUSREPLY) { handling.Set(); Thread.Sleep(1000); } else done.Set(); };
+            connector.MessageTimeoutEvent += m => { events.Add("timeout " + m.Command); done.Set(); };
+
+            connector.SendMessage(new DockMessage { Command = DockMessage.MSG_STATUS });
+            Assert.True(handling.WaitOne(5000));
+            connector.SendMessage(new DockMessage { Command = DockMessage.MSG_CODEINFO });
+
+            Assert.True(done.WaitOne(5000));
+            Assert.Equal(new[] { "received 131", "received 135" }, events);
         }
 
         [Fact]

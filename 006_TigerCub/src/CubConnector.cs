@@ -20,6 +20,7 @@ namespace TigerCub
         private readonly IComm _comm;
         private DockMessage _current;
         private byte _sent;
+        private bool _handling;
         private Timer _timer;
 
         public string Name { get; private set; }
@@ -54,7 +55,7 @@ namespace TigerCub
             DockMessage m;
             lock (_lock)
             {
-                if (_current != null || _queue.Count == 0) return;
+                if (_current != null || _handling || _queue.Count == 0) return;
                 m = _current = _queue.Dequeue();
                 _sent = m.Command;
                 m.MessageReceivedEvent += new DockMessage.MessageReceivedEventHandler(m_MessageReceivedEvent);
@@ -90,8 +91,11 @@ namespace TigerCub
 
         private void Finish(DockMessage m, DockMessage.MessageReceivedEventHandler handler)
         {
-            if (!End(m)) return;
+            // Nothing is sent until the handler returns: one on the reading thread (a docked
+            // instrument's 1 s wait) holds up the reply, and a message sent meanwhile times out.
+            lock (_lock) { if (!End(m)) return; _handling = true; }
             if (handler != null) handler(m);
+            lock (_lock) _handling = false;
             SendNext();
         }
 
