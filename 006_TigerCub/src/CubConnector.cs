@@ -19,7 +19,8 @@ namespace TigerCub
         private readonly Queue<DockMessage> _queue = new Queue<DockMessage>();
         private readonly IComm _comm;
         private DockMessage _current;
-        private byte _request;
+        private byte _sent;
+        private bool _handling;
         private Timer _timer;
 
         public string Name { get; private set; }
@@ -54,9 +55,9 @@ namespace TigerCub
             DockMessage m;
             lock (_lock)
             {
-                if (_current != null || _queue.Count == 0) return;
+                if (_current != null || _handling || _queue.Count == 0) return;
                 m = _current = _queue.Dequeue();
-                _request = m.Command;
+                _sent = m.Command;
                 m.MessageReceivedEvent += new DockMessage.MessageReceivedEventHandler(m_MessageReceivedEvent);
                 m.MessageFailedEvent += new DockMessage.MessageReceivedEventHandler(m_MessageFailedEvent);
                 _timer = new Timer(MessageTimeout, m, m.Timeout, Timeout.Infinite);
@@ -90,21 +91,37 @@ namespace TigerCub
 
         private void Finish(DockMessage m, DockMessage.MessageReceivedEventHandler handler)
         {
-            if (!End(m)) return;
+            // Nothing is sent until the handler returns: one on the reading thread (a docked
+            // instrument's 1 s wait) holds up the reply, and a message sent meanwhile times out.
+            lock (_lock) { if (!End(m)) return; _handling = true; }
             if (handler != null) handler(m);
+            lock (_lock) _handling = false;
             SendNext();
         }
 
-        /// <summary>
-        /// A reply answers the request with its code | 0x80 (an instrument's inside it likewise,
-        /// or an error); any other is a late reply to a message that timed out, and this one waits
-        /// on for its own.
-        /// </summary>
         private void m_MessageReceivedEvent(DockMessage m)
         {
-            if (m.Command != (_request | 0x80) && m.Command != DockMessage.MSG_REPLYEEPROMFAIL) return;
-            if (m.Cub != null && m.Data != null && m.Data[0] != (m.Cub.Command | 0x80) && m.Data[0] != CubMessage.RPLY_ERROR) return;
+            // The late reply to a message that timed out answers another request: it is dropped,
+            // and m waits on for its own reply or its timeout.
+            if (m == _current && !Answers(m))
+            {
+                log.Debug(Name + " dropped reply " + m.Command.ToString("X2") + " to " + _sent.ToString("X2"));
+                m.Command = _sent;
+                return;
+            }
             Finish(m, MessageReceivedEvent);
+        }
+
+        /// <summary>
+        /// A reply answers the request sent when its command is the request's with bit 7 set (or
+        /// the EEPROM fail reply, to a dock request), and a pass-through's instrument reply is the
+        /// instrument command's with bit 7 set, or its error reply.
+        /// </summary>
+        private bool Answers(DockMessage m)
+        {
+            if (m.Command == DockMessage.MSG_REPLYEEPROMFAIL) return m.Cub == null;
+            if (m.Command != (_sent | 0x80)) return false;
+            return m.Cub == null || m.Data[0] == (m.Cub.Command | 0x80) || m.Data[0] == CubMessage.RPLY_ERROR;
         }
 
         private void m_MessageFailedEvent(DockMessage m)
