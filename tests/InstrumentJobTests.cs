@@ -46,10 +46,8 @@ namespace TigerCubPC.Tests
                 { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true });
             _standIn.StandardOutput.ReadLine();
             foreach (string p in Prefs) Preferences.Set(p, 0);
-            // Screens other tests have closed listen no more.
-            Delegate all = (Delegate)typeof(Cubs).GetField("CubEvent", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Cubs.Get());
-            foreach (Delegate d in all == null ? new Delegate[0] : all.GetInvocationList())
-                if (d.Target is Control && !((Control)d.Target).IsHandleCreated) Cubs.Get().CubEvent -= (Cubs.CubEventHandler)d;
+            // Not the instrument another test knew, with the closed screens that listened to it.
+            Cubs.Get().TheCubs.RemoveAll(c => c.SerialNo == Serial);
             Cubs.Get().CubEvent += CubEvent;
         }
 
@@ -65,7 +63,8 @@ namespace TigerCubPC.Tests
             }
             Type("quit");
             _standIn.WaitForExit(5000);
-            for (int i = 0; i < 50 && DockingStationManager.Instance.GetStation(_link) != null; i++) Thread.Sleep(100);
+            // The manager's list is not locked: it may be read while the dock leaves it.
+            SpinWait.SpinUntil(() => { try { return DockingStationManager.Instance.GetStation(_link) == null; } catch (NullReferenceException) { return false; } }, 5000);
             // Known no more: its folder goes with this test's.
             Cubs.Get().TheCubs.RemoveAll(c => c.SerialNo == Serial);
             foreach (string p in Prefs) Preferences.Set(p, 10);
@@ -323,6 +322,8 @@ namespace TigerCubPC.Tests
         public void PeriodicRefreshReadsBatteryAndDockStatus()
         {
             Cub cub = Docked();
+            // The battery read that ends the download is answered first.
+            Thread.Sleep(1000);
             DockingStation station = DockingStationManager.Instance.GetStation(_link);
             var battery = new ManualResetEvent(false);
             var status = new ManualResetEvent(false);
