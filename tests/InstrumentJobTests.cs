@@ -10,6 +10,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Configuration;
+using GridExtensions;
 using TigerCub;
 using Xunit;
 
@@ -56,6 +57,7 @@ namespace TigerCubPC.Tests
             Cubs.Get().CubEvent -= CubEvent;
             if (_cub != null) _cub.ProgessEvent -= Progress;
             Close(_cub, _forms);
+            LogAndDockScreenTests.DropDisposedHandlers();
             if (_tapped != null)
             {
                 typeof(Cubs).GetMethod("CubDeparted", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Cubs.Get(), new object[] { Serial });
@@ -93,7 +95,7 @@ namespace TigerCubPC.Tests
         {
             foreach (Form f in forms)
             {
-                cub.FeatureEvent -= (Cub.FeatureEventDelegate)Delegate.CreateDelegate(typeof(Cub.FeatureEventDelegate), f.Controls[0], "_cub_FeatureEvent");
+                if (f.Controls[0] is CtlCubConfig) cub.FeatureEvent -= (Cub.FeatureEventDelegate)Delegate.CreateDelegate(typeof(Cub.FeatureEventDelegate), f.Controls[0], "_cub_FeatureEvent");
                 f.Dispose();
             }
         }
@@ -153,7 +155,8 @@ namespace TigerCubPC.Tests
         {
             Thread.Sleep(500);
             Type("undock");
-            Assert.True(_left.WaitOne(10000));
+            for (Stopwatch w = Stopwatch.StartNew(); !_left.WaitOne(50); Application.DoEvents())
+                Assert.True(w.ElapsedMilliseconds < 10000, "not undocked");
             Type("dock");
             return Until(CommsStage.PostDownloadDone);
         }
@@ -195,6 +198,31 @@ namespace TigerCubPC.Tests
             form.Show();
             page.SetCub(cub);
             return page;
+        }
+
+        /// <summary>The instrument grid as the main window starts it.</summary>
+        CubGrid Grid()
+        {
+            Form form = new Form { Size = new System.Drawing.Size(1000, 600) };
+            _forms.Add(form);
+            CubGrid grid = new CubGrid { Dock = DockStyle.Fill };
+            form.Controls.Add(grid);
+            form.Show();
+            grid.Initialise();
+            return grid;
+        }
+
+        /// <summary>The views on the cub's row of the grid, once the grid has taken in what it was told.</summary>
+        static ExpandableView[] Row(CubGrid grid, Cub cub)
+        {
+            for (Stopwatch w = Stopwatch.StartNew(); w.ElapsedMilliseconds < 500; ) Application.DoEvents();
+            BaseGrid g = Find<BaseGrid>(grid, "grid1");
+            return g.LinkedControls.Where(v => v.Position.Row == cub.GridRow).Select(v => v.Control).OfType<ExpandableView>().ToArray();
+        }
+
+        static bool Progressing(ExpandableView v)
+        {
+            return (bool)typeof(ExpandableView).GetField("_progressing", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(v);
         }
 
         /// <summary>
@@ -249,10 +277,13 @@ namespace TigerCubPC.Tests
         [Fact]
         public void NameWrittenToThePresentInstrumentIsReadBack()
         {
+            CubGrid grid = Grid();
             Cub cub = Docked();
+            // As the grid's name cell does.
             cub.Name = "Renamed";
             cub.WriteConfig();
             Until(CommsStage.WroteConfig);
+            Assert.DoesNotContain(Row(grid, cub), Progressing);
             cub.Name = "";
 
             Redock();
@@ -294,11 +325,14 @@ namespace TigerCubPC.Tests
         [Fact]
         public void ClearedLogLeavesNoRuns()
         {
+            CubGrid grid = Grid();
             Cub cub = Docked();
             Assert.NotEmpty(cub.Data.Runs);
             cub.ClearStore();
             Until(CommsStage.ClearingStoreDone);
             Assert.False(cub.Busy);
+            Assert.Empty(cub.Data.Runs);
+            Assert.Equal(Language.Language.NoData, Row(grid, cub).OfType<DatalogView>().Single().Text);
 
             Redock();
             Assert.True(cub.Data == null || cub.Data.Runs.Count == 0);

@@ -248,7 +248,8 @@ namespace TigerCubPC
                                 (v.Control as ExpandableView).Progress( Language.Language.ClearingStore, args.Offset, args.Total);
                             }
                             break;
-                        case CommsStage.WriteDatalog:
+                        case CommsStage.WritingConfig:
+                        case CommsStage.EraseConfig:
                             v = grid1.GetLinkedControl(row, 1);
                             if (v != null)
                             {
@@ -297,8 +298,7 @@ namespace TigerCubPC
                                 (v.Control as ExpandableView).Progress(Language.Language.ClearingStore, args.Offset, args.Total);
                             }
                             break;
-                        case CommsStage.WritingConfig:
-                        case CommsStage.EraseConfig:
+                        case CommsStage.WriteDatalog:
                             v = grid1.GetLinkedControl(row, 6);
                             if (v != null)
                             {
@@ -504,6 +504,12 @@ namespace TigerCubPC
                             if (v != null)
                             {
                                 (v.Control as ExpandableView).Progress("", 100, 100);
+                            }
+                            v = grid1.GetLinkedControl(row, 6);
+                            if (v != null)
+                            {
+                                (v.Control as ExpandableView).SetText();
+                                (v.Control as ExpandableView).TheCub = args.TheCub;
                             }
                             break;
                     }

@@ -1975,6 +1975,8 @@ namespace TigerCub
                     else if (_stage == CommsStage.ClearingStore)
                     {
                         Busy = false;
+                        // The instrument holds no runs now.
+                        Data = new Datalog();
                         _stage = CommsStage.ClearingStoreDone;
                         OnProgress(new ProgressEventArgs(this, 100, 100, _stage));
                     }
