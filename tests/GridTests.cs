@@ -214,6 +214,7 @@ namespace TigerCubPC.Tests
             _grid.Controls.OfType<TextBox>().Single().Text = "";
             _grid.Click(1, 1);
             Assert.Equal("C0D1 name", here.Name);
+            Assert.Equal("C0D1 name", _grid[1, 2].Value);
             Assert.Empty(_comm.Sent);
 
             _grid.Click(1, 2, true);

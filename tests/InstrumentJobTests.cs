@@ -339,11 +339,30 @@ namespace TigerCubPC.Tests
         }
 
         [Fact]
-        public void ExportWritesTheRunsToTheChosenFile()
+        public void ExportButtonOfTheDownloadedRowWritesTheRunsToTheChosenFile()
         {
+            CubGrid grid = Grid();
             Cub cub = Docked();
             string file = Path.Combine(_dir, "export.csv");
-            cub.ExportCSV(file, null);
+            DatalogView log = Row(grid, cub).OfType<DatalogView>().Single();
+            var buttons = (List<GridButton>)typeof(ButtonExpandableView).GetField("_buttons", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(log);
+            System.Drawing.Rectangle r = buttons.Single(b => b.ID == "Export").ClientRectangle;
+            Assert.True(r.Width > 0 && r.Height > 0 && log.ClientRectangle.Contains(r));
+
+            // The save dialog is given the file and accepted.
+            var timer = new System.Windows.Forms.Timer { Interval = 200 };
+            timer.Tick += (o, e) =>
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.AcceptButton != null && !(f is CubMessageBox));
+                if (dialog == null) return;
+                timer.Stop();
+                dialog.Controls.OfType<ComboBox>().Single(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+                ((Button)dialog.AcceptButton).PerformClick();
+            };
+            timer.Start();
+            MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0);
+            foreach (string m in new[] { "OnMouseDown", "OnMouseUp" })
+                typeof(DatalogView).GetMethod(m, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(log, new object[] { click });
 
             string[] lines = File.ReadAllLines(file);
             Assert.Contains(Language.Language.SerialNumber + "," + Serial, lines);

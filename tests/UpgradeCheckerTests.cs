@@ -23,12 +23,15 @@ namespace TigerCubPC.Tests
         }
 
         [Fact]
-        public void DownloadedPackageNewerThanCurrentIsFound()
+        public void NewestDownloadedPackageNewerThanCurrentIsFound()
         {
-            string folder = Path.Combine(_dir, WSClient.TigerSoftwareType.TigerCubFirmware.ToString(), "1.2.0.0");
-            Directory.CreateDirectory(folder);
-            File.WriteAllText(Path.Combine(folder, "cub.zip"), "");
-            File.WriteAllText(Path.Combine(folder, "releasenotes.txt"), "Fixes");
+            foreach (string version in new[] { "1.2.0.0", "1.1.5.0" })
+            {
+                string folder = Path.Combine(_dir, WSClient.TigerSoftwareType.TigerCubFirmware.ToString(), version);
+                Directory.CreateDirectory(folder);
+                File.WriteAllText(Path.Combine(folder, "cub.zip"), "");
+                File.WriteAllText(Path.Combine(folder, "releasenotes.txt"), "Fixes " + version);
+            }
             Directory.CreateDirectory(Path.Combine(_dir, "NotAType"));
 
             UpgradeChecker chk = UpgradeChecker.GetChecker();
@@ -37,7 +40,7 @@ namespace TigerCubPC.Tests
 
             Assert.NotNull(d);
             Assert.Equal(new Version(1, 2, 0, 0), d.version);
-            Assert.Equal("Fixes", d.ReleaseNotes);
+            Assert.Equal("Fixes 1.2.0.0", d.ReleaseNotes);
             Assert.Null(chk.isNewVersionDownloaded(WSClient.TigerSoftwareType.PPMPro, new Version(1, 2, 0, 0)));
             Assert.Null(chk.isNewVersionDownloaded(WSClient.TigerSoftwareType.TigerCubDock, new Version(1, 0)));
         }

@@ -332,6 +332,10 @@ namespace TigerCubPC
                                 (v.Control as ExpandableView).SetText();
                                 (v.Control as ExpandableView).TheCub = args.TheCub;
                             }
+                            // The Export button shows once runs exist: the row is measured again
+                            // to lay it out.
+                            this.grid1.Rows.AutoSizeRow(row, true, 1, 8);
+                            this.grid1.RecalcCustomScrollBars();
                             v = grid1.GetLinkedControl(row, 5);
                             if (v != null)
                             {

@@ -31,6 +31,7 @@ namespace TigerCubPC
             // Paint the splash before MainForm's constructor, which loads every view, takes the
             // thread.
             Refresh();
+            Application.DoEvents();
             MainForm main = new MainForm();
             main.Show();
             Hide();

@@ -61,8 +61,9 @@ namespace GridExtensions
                             _cub.Name = (string)sender.Value;
                             _cub.WriteConfig();
                         }
-                // The refresh runs even when nothing was written, so a rejected edit is redrawn
-                // with the stored name.
+                // The cell takes the stored name back even when nothing was written, so a
+                // rejected edit is redrawn with the stored name.
+                sender.Value = _cub.Name;
                 _grid.Refresh();
             }
         }

@@ -36,7 +36,7 @@ namespace Upgrade {
     public UpgradeDetail GetNewVersion(WSClient.TigerSoftwareType type, Version current) {
       if (_upgrades == null || _upgrades.Count == 0)
         return null;
-      return _upgrades.Find(d => d.UpgradeType == type && d.version>current);
+      return _upgrades.FindLast(d => d.UpgradeType == type && d.version>current);
     }
       
 
