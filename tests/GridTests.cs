@@ -96,9 +96,14 @@ namespace TigerCubPC.Tests
             return n;
         }
 
-        static void Call(object target, Type owner, string method, params object[] args)
+        internal static void Call(object target, Type owner, string method, params object[] args)
         {
             owner.GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
+        }
+
+        internal static List<GridButton> Buttons(ButtonExpandableView v)
+        {
+            return (List<GridButton>)typeof(ButtonExpandableView).GetField("_buttons", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(v);
         }
 
         [Fact]
@@ -288,7 +293,7 @@ namespace TigerCubPC.Tests
             var pressed = new List<string>();
             v.ButtonEvent += (c, id) => pressed.Add(id);
             _grid.AutoSizeCells();
-            var buttons = (List<GridButton>)typeof(ButtonExpandableView).GetField("_buttons", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(v);
+            var buttons = Buttons(v);
             Action pressAll = () =>
             {
                 foreach (GridButton b in buttons)

@@ -182,6 +182,23 @@ namespace TigerCubPC.Tests
             timer.Start();
         }
 
+        /// <summary>Answers the next save dialog the program shows with file; stop the timer if none shows.</summary>
+        internal static System.Windows.Forms.Timer AnswerSave(string file)
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.AcceptButton != null);
+                if (dialog == null) return;
+                timer.Stop();
+                // Its file name box is the active control.
+                dialog.ActiveControl.Text = file;
+                dialog.AcceptButton.PerformClick();
+            };
+            timer.Start();
+            return timer;
+        }
+
         readonly List<Form> _forms = new List<Form>();
 
         CtlCubConfig ConfigPage(Cub cub)
@@ -345,24 +362,14 @@ namespace TigerCubPC.Tests
             Cub cub = Docked();
             string file = Path.Combine(_dir, "export.csv");
             DatalogView log = Row(grid, cub).OfType<DatalogView>().Single();
-            var buttons = (List<GridButton>)typeof(ButtonExpandableView).GetField("_buttons", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(log);
-            System.Drawing.Rectangle r = buttons.Single(b => b.ID == "Export").ClientRectangle;
+            System.Drawing.Rectangle r = GridTests.Buttons(log).Single(b => b.ID == "Export").ClientRectangle;
             Assert.True(r.Width > 0 && r.Height > 0 && log.ClientRectangle.Contains(r));
 
-            // The save dialog is given the file and accepted.
-            var timer = new System.Windows.Forms.Timer { Interval = 200 };
-            timer.Tick += (o, e) =>
-            {
-                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.AcceptButton != null && !(f is CubMessageBox));
-                if (dialog == null) return;
-                timer.Stop();
-                dialog.Controls.OfType<ComboBox>().Single(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
-                ((Button)dialog.AcceptButton).PerformClick();
-            };
-            timer.Start();
+            System.Windows.Forms.Timer answer = AnswerSave(file);
             MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0);
-            foreach (string m in new[] { "OnMouseDown", "OnMouseUp" })
-                typeof(DatalogView).GetMethod(m, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(log, new object[] { click });
+            GridTests.Call(log, typeof(DatalogView), "OnMouseDown", click);
+            GridTests.Call(log, typeof(DatalogView), "OnMouseUp", click);
+            answer.Stop();
 
             string[] lines = File.ReadAllLines(file);
             Assert.Contains(Language.Language.SerialNumber + "," + Serial, lines);

@@ -80,20 +80,7 @@ namespace TigerCubPC.Tests
                 host.Show();
                 screen.SetLog(cub, run);
 
-                // The save dialog is answered with the file name as soon as it shows.
-                System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer { Interval = 200 };
-                answer.Tick += (s, e) =>
-                {
-                    foreach (Form f in Application.OpenForms)
-                        if (f != host && f.AcceptButton != null)
-                        {
-                            answer.Stop();
-                            f.ActiveControl.Text = csv;
-                            f.AcceptButton.PerformClick();
-                            return;
-                        }
-                };
-                answer.Start();
+                System.Windows.Forms.Timer answer = InstrumentJobTests.AnswerSave(csv);
                 MenuStrip menu = (MenuStrip)screen.Controls.Find("menuStrip1", true)[0];
                 ((ToolStripMenuItem)menu.Items[0]).DropDownItems[0].PerformClick();
                 answer.Stop();
