@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.InteropServices;
 using Configuration;
 using Xunit;
 
@@ -52,6 +53,22 @@ namespace TigerCubPC.Tests
             Assert.Equal(45, Preferences.GetInt(Preferences.BumpTestTime, 0));
             Assert.True(Preferences.GetBool(Preferences.ExportCSV, false));
             Assert.Equal("45", IniFile.IniReadString(Folders.OptionsIniFile, "Preferences", "BumpTestTime", ""));
+        }
+
+        [StructLayout(LayoutKind.Sequential, Pack = 1)]
+        struct Pair { public byte A; public ushort B; }
+
+        [Fact]
+        public void StructureIsReadBackFromItsPositionInALargerBuffer()
+        {
+            byte[] raw = Utils.RawSerialize(new Pair { A = 7, B = 0x1234 });
+            byte[] buffer = new byte[2 + raw.Length + 1];
+            raw.CopyTo(buffer, 2);
+
+            var got = (Pair)Utils.RawDeserialize(buffer, 2, typeof(Pair));
+            Assert.Equal(7, got.A);
+            Assert.Equal(0x1234, got.B);
+            Assert.Null(Utils.RawDeserialize(buffer, 2 + 2, typeof(Pair)));
         }
 
         [Fact]

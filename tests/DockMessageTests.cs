@@ -35,6 +35,13 @@ namespace TigerCubPC.Tests
             Assert.False(received);
             Assert.True(failed);
             Assert.Equal(DockMessage.MessageStatus.CRCFailed, got.Status);
+
+            // A frame whose LEN byte is zero is taken as one with no data.
+            ushort crc = new Crc16Ccitt(InitialCrcValue.Zeros).ComputeChecksum(new byte[] { 1, 0, DockMessage.MSG_STATUSREPLY });
+            got = Parse(new byte[] { 2, 1, 0, DockMessage.MSG_STATUSREPLY, 3, (byte)(crc >> 8), (byte)crc }, out received, out failed);
+            Assert.True(received);
+            Assert.Equal(DockMessage.MSG_STATUSREPLY, got.Command);
+            Assert.Null(got.Data);
         }
     }
 }

@@ -120,6 +120,63 @@ namespace TigerCubPC.Tests
         }
 
         [Fact]
+        public void DownloadCutOffMidwayLeavesNoPackageToOffer()
+        {
+            _ws.NewWorkFolder();
+            TcpListener files = new TcpListener(IPAddress.Loopback, 0);
+            files.Start();
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            string url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
+            free.Stop();
+            IniFile.IniWriteString(Folders.OptionsIniFile, "Servers", "Licence", url + "T1WS.asmx");
+            using (HttpListener server = new HttpListener())
+            {
+                server.Prefixes.Add(url);
+                server.Start();
+                new Thread(() =>
+                {
+                    try
+                    {
+                        while (true)
+                        {
+                            HttpListenerContext c = server.GetContext();
+                            string result = new StreamReader(c.Request.InputStream).ReadToEnd().Contains(">4<")
+                                ? "<methodResult>OK</methodResult><Software><ReleaseNo>1.0.0</ReleaseNo><PathToRelease>http://127.0.0.1:" +
+                                  ((IPEndPoint)files.LocalEndpoint).Port + "/cub.zip</PathToRelease><ReleaseNotes>n</ReleaseNotes><SoftwareType>4</SoftwareType></Software>"
+                                : "<methodResult>No software</methodResult>";
+                            byte[] xml = System.Text.Encoding.UTF8.GetBytes("<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body>" +
+                                "<GetLatestSoftwareResponse xmlns=\"http://tempuri.org/\"><GetLatestSoftwareResult><methodResponse xmlns=\"\">" + result +
+                                "</methodResponse></GetLatestSoftwareResult></GetLatestSoftwareResponse></soap:Body></soap:Envelope>");
+                            c.Response.ContentType = "text/xml; charset=utf-8";
+                            c.Response.OutputStream.Write(xml, 0, xml.Length);
+                            c.Response.Close();
+                        }
+                    }
+                    catch (Exception) { }
+                }) { IsBackground = true }.Start();
+
+                UpgradeChecker chk = UpgradeChecker.GetChecker();
+                chk.CheckNewVersionAvailableOnWeb();
+                // The package's server sends part of the zip, then resets the connection.
+                using (Socket s = files.AcceptSocket())
+                {
+                    s.Receive(new byte[4096]);
+                    s.Send(System.Text.Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Type: application/zip\r\nContent-Length: 100000\r\n\r\n"));
+                    s.Send(new byte[1000]);
+                    Thread.Sleep(500);
+                    s.LingerState = new LingerOption(true, 0);
+                }
+                files.Stop();
+                string zip = Path.Combine(Folders.Updates, WSClient.TigerSoftwareType.TigerCubFirmware.ToString(), "1.0.0", "cub.zip");
+                for (int i = 0; i < 100 && File.Exists(zip); i++)
+                    Thread.Sleep(100);
+                Assert.False(File.Exists(zip));
+                Assert.Null(chk.isNewVersionDownloaded(WSClient.TigerSoftwareType.TigerCubFirmware, new Version(0, 1)));
+            }
+        }
+
+        [Fact]
         public void InstallUpgradeRunsTheUpgraderFromLiveUpdate()
         {
             string live = Path.Combine(Path.GetDirectoryName(typeof(UpgradeDetail).Assembly.Location), "LiveUpdate");

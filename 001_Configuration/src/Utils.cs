@@ -30,7 +30,7 @@ namespace Configuration
 		} 
 		/// <summary>
 		/// Deserialize a raw data array to an object
-		/// NOTE the raw data and type passed must indentical
+		/// NOTE the raw data from position on must hold the type passed
 		/// or it will not work
 		/// note: the structure/type must have attributes defined for it
 		/// see RawSerialize for an example
@@ -42,7 +42,7 @@ namespace Configuration
 		public static object RawDeserialize( byte [] rawData,int position,  System.Type anyType )
 		{ 
 			int rawsize = Marshal.SizeOf( anyType ); 
-			if( rawsize != rawData.Length ) 
+			if( rawsize > rawData.Length - position ) 
 				return null; 
 			IntPtr buffer = Marshal.AllocHGlobal( rawsize ); 
 			Marshal.Copy( rawData, position, buffer, rawsize ); 

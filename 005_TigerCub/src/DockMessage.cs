@@ -164,7 +164,7 @@ namespace TigerCub {
                     // Holds Slave, LEN, Command and the data in the same order the sender fed to
                     // the CRC, so the received checksum can be recomputed over the identical
                     // bytes.
-                    _rxdata = new byte[_length + 2];
+                    _rxdata = new byte[Math.Max(_length, 1) + 2];
                     _rxdata[0] = Slave;
                     _rxdata[1] = b;
                     break;

@@ -124,7 +124,8 @@ namespace Upgrade {
                     string notes = xmlResponse.SelectSingleNode("/methodResponse/Software/ReleaseNotes").InnerText;
                     string soft = xmlResponse.SelectSingleNode("/methodResponse/Software/SoftwareType").InnerText;
                     Version newversion = new Version(version);
-                    var downloadedversion = _upgrades.Find(d => d.UpgradeType == filetype && d.version == newversion);
+                    UpgradeDetail downloadedversion;
+                    lock (_synclock) downloadedversion = _upgrades.Find(d => d.UpgradeType == filetype && d.version == newversion);
                     if (downloadedversion == null) {
                         StartDownload(url, notes, newversion, filetype);
                     }
@@ -176,6 +177,7 @@ namespace Upgrade {
             }
             if (e.Error != null) {
                 log.Error("Download failed", e.Error);
+                File.Delete((e.UserState as UpgradeDetail).ZipName);
                 return;
             }
             lock (_synclock) {

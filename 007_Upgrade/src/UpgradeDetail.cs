@@ -47,7 +47,7 @@ namespace Upgrade {
             
             string dest = "";
             string unzipfolder = Path.Combine(Path.GetDirectoryName(ZipName),"Update");
-            var zip = ZipFile.Read(ZipName);
+            using (var zip = ZipFile.Read(ZipName))
             foreach (ZipEntry e in zip) {
                 if (!IsInsideFolder(unzipfolder, e.FileName)) {
                     log.Error("Skipping zip entry outside target folder: " + e.FileName);
@@ -65,7 +65,7 @@ namespace Upgrade {
 
             string curFolder= Path.GetDirectoryName( Assembly.GetExecutingAssembly().Location);
             string unzipfolder = Path.Combine(curFolder, "LiveUpdate");
-            var zip = ZipFile.Read(ZipName);
+            using (var zip = ZipFile.Read(ZipName))
             foreach (ZipEntry e in zip) {
                 if (!IsInsideFolder(unzipfolder, e.FileName)) {
                     log.Error("Skipping zip entry outside target folder: " + e.FileName);
