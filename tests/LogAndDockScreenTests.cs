@@ -94,6 +94,69 @@ namespace TigerCubPC.Tests
         }
 
         [Fact]
+        public void DatalogChartFitsAMonthLongRunToAFewTimeTicks()
+        {
+            Cub cub = new Cub("V003", Snapshot("V003", T0, new ushort[] { 100 }));
+            byte[] head = new byte[64], data = new byte[64];
+            BitConverter.GetBytes(DatalogRun.RunStart).CopyTo(head, 0);
+            BitConverter.GetBytes((uint)(T0 - new DateTime(2010, 1, 1)).TotalSeconds).CopyTo(head, 4);
+            BitConverter.GetBytes((ushort)30).CopyTo(data, 0);
+            BitConverter.GetBytes((ushort)123).CopyTo(data, 4);
+            // Hourly readings for a month.
+            DatalogRun run = DatalogRun.Start(head, 3600, false);
+            for (int i = 0; i < 25; i++) run.AddData(data, false);
+            using (Form host = new Form())
+            {
+                ctlDatalog screen = new ctlDatalog();
+                host.Controls.Add(screen);
+                host.Show();
+                screen.SetLog(cub, run);
+
+                Control chart = screen.Controls.Find("chart", true)[0];
+                Chart.HAxis time = (Chart.HAxis)chart.GetType().GetField("_haxis", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(chart);
+                Assert.InRange(time.Intervals, 1, 15);
+                Assert.True(time.MaximumAxisDate >= run.EndTime);
+            }
+        }
+
+        [Fact]
+        public void DatalogChartWithNoRunYetTakesAClickAndZoomToFit()
+        {
+            string options = Folders.OptionsIniFile;
+            System.Collections.ArrayList features = SoftwareLicence.Instance.Features;
+            try
+            {
+                Folders.OptionsIniFile = Path.Combine(_dir, "options.ini");
+                Preferences.Set(Preferences.DoT90Test, true);
+                SoftwareLicence.Instance.Features = new System.Collections.ArrayList { new Feature("T90") { enabled = true, ExpiryDate = DateTime.UtcNow.AddDays(1) } };
+                using (Form host = new Form())
+                {
+                    ctlDatalog screen = new ctlDatalog();
+                    host.Controls.Add(screen);
+                    host.Show();
+                    Control chart = screen.Controls.Find("chart", true)[0];
+                    MenuStrip menu = (MenuStrip)screen.Controls.Find("menuStrip1", true)[0];
+                    ToolStripItemCollection items = ((ToolStripMenuItem)menu.Items[0]).DropDownItems;
+                    MouseEventArgs left = new MouseEventArgs(MouseButtons.Left, 1, chart.Width / 2, chart.Height / 2, 0);
+
+                    GridTests.Call(chart, typeof(Control), "OnMouseClick", left);
+                    GridTests.Call(chart, typeof(Control), "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, left.X, left.Y, -120));
+                    // Zoom Area, then a press and release on the chart.
+                    items[4].PerformClick();
+                    GridTests.Call(chart, typeof(Control), "OnMouseDown", left);
+                    GridTests.Call(chart, typeof(Control), "OnMouseUp", left);
+                    // Zoom To Fit.
+                    items[3].PerformClick();
+                }
+            }
+            finally
+            {
+                SoftwareLicence.Instance.Features = features;
+                Folders.OptionsIniFile = options;
+            }
+        }
+
+        [Fact]
         public void HistoryListsEachSavedSnapshotWithItsDate()
         {
             Snapshot("V002", T0, new ushort[] { 100 });

@@ -210,9 +210,9 @@ namespace TigerCubPC.Chart
                 minimum = fBottom;
             if (!(fTop < maximum))
                 maximum = fTop;
-            // Truncation can leave one interval fewer when floating-point error leaves the
-            // quotient just short.
-            intervals = (int)((maximum - minimum) / intervalstep);
+            // Rounded, so floating-point error that leaves the quotient just short of a whole
+            // number does not drop an interval.
+            intervals = (int)Math.Round((maximum - minimum) / intervalstep);
          
         }
 

@@ -42,6 +42,7 @@ namespace TigerCubPC.Chart
                         Pen pen = new Pen(Color.Black,1);
                         pen.DashStyle = System.Drawing.Drawing2D.DashStyle.DashDot;
                         g.DrawLine(pen, x, clip.Top, x, clip.Bottom);
+                        pen.Dispose();
                     }
                 }
             }
@@ -206,7 +207,7 @@ namespace TigerCubPC.Chart
                 {
                     IntervalDate = new TimeSpan(0, 3, 0, 0, 0);
                     if (zoom == 10000)
-                        minimumAxisDate = new DateTime(minimumDate.Year, minimumDate.Month, minimumDate.Day, minimumDate.Hour, 0, 0);
+                        minimumAxisDate = new DateTime(minimumDate.Year, minimumDate.Month, minimumDate.Day, (int)minimumDate.Hour/3*3, 0, 0);
                 }
                 else if (intervalDate.TotalSeconds < 60 * 60 * 6)
                 {
@@ -234,11 +235,11 @@ namespace TigerCubPC.Chart
                 // Rounds to the nearest whole interval, then adds one when that rounding dropped a
                 // partial interval, so the last tick reaches maximumDate.
                 Intervals = (int)(0.5 + totalDates.TotalSeconds / intervalDate.TotalSeconds);
-                if (Math.Ceiling(0.5 + totalDates.TotalSeconds / intervalDate.TotalSeconds) != Intervals)
+                if (Math.Ceiling(totalDates.TotalSeconds / intervalDate.TotalSeconds) != Intervals)
                 {
                     Intervals += 1;
                 }
-            } while (Intervals * zoom / 10000 > 15);
+            } while ((long)Intervals * zoom / 10000 > 15);
             if (zoom == 10000)
                 maximumAxisDate = minimumAxisDate.Add(new TimeSpan(intervalDate.Ticks * Intervals));
         }

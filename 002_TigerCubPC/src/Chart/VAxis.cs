@@ -40,6 +40,7 @@ namespace TigerCubPC.Chart
                     if (y <= clip.Bottom)
                         g.DrawLine(p, clip.Left, y, clip.Right, y);
                 }
+                p.Dispose();
             }
         }
 
@@ -238,10 +239,10 @@ namespace TigerCubPC.Chart
         /// <returns> the width of the widest string to be drawn</returns>
         private int GetWidestLabel(Graphics g, Font ff)
         {
-            // Only ticks 0 to plotIntervals-1 are measured, so the top label (Maximum) is left
-            // out.
+            // Ticks 0 to plotIntervals are measured, as DrawAxis labels them, the top label
+            // (Maximum) included.
             int w = 0;
-            for (int i = 0; i < plotIntervals; i++)
+            for (int i = 0; i <= plotIntervals; i++)
             {
                 double v = Minimum + i * (Maximum - Minimum) / plotIntervals;
                 string w1 = FormatValue(v);

@@ -139,6 +139,10 @@ namespace TigerCubPC.Chart
 
         private void ctlChart_MouseDown(object sender, MouseEventArgs e)
         {
+            if (ValidRun() == false)
+            {
+                return;
+            }
             switch (_mouseMode)
             {
                 case MouseModes.reading:
@@ -163,6 +167,11 @@ namespace TigerCubPC.Chart
 
         private void ctlChart_MouseClick(object sender, MouseEventArgs e)
         {
+            // Without a run the axes are not laid out and there is no reading to pick.
+            if (ValidRun() == false)
+            {
+                return;
+            }
             Point trackingPoint = new Point(e.X, e.Y);
             switch (_mouseMode)
             {
@@ -199,7 +208,7 @@ namespace TigerCubPC.Chart
 
                             // The cache is rebuilt only when the scale moved; otherwise the cached
                             // bitmap is simply copied again.
-                            DrawAll(this.CreateGraphics(), redraw);
+                            using (Graphics g = this.CreateGraphics()) DrawAll(g, redraw);
 
 
                             if (reading >= 0)
@@ -207,7 +216,7 @@ namespace TigerCubPC.Chart
 
                                 // DrawCurrentReading also records the row, so Paint and ExportJPG
                                 // can redraw the marker later.
-                                DrawCurrentReading(CreateGraphics(), reading);
+                                using (Graphics g = CreateGraphics()) DrawCurrentReading(g, reading);
                                 OnDataPointSelectedEvent(new DataPointSelectedEventArgs(_cub, _run, reading));
                             }
                             break;
@@ -286,6 +295,10 @@ namespace TigerCubPC.Chart
         /// </summary>
         private void ctlChart_MouseWheel(object sender, MouseEventArgs e)
         {
+            if (ValidRun() == false)
+            {
+                return;
+            }
 			if (e.Delta < 0)
 			{
 				ZoomIn(75,e.Location);
@@ -426,7 +439,8 @@ namespace TigerCubPC.Chart
             vScrollBarPanY.Left = this.ClientRectangle.Right - vScrollBarPanY.Width;
             vScrollBarPanY.Height = this.ClientRectangle.Height - hScrollBarPanX.Height;
 
-            // Drops the cached bitmap, which still has the old size.
+            // Disposes and drops the cached bitmap, which still has the old size.
+            if (_screen != null) _screen.Dispose();
             _screen = null;
 			this.Refresh();
 
@@ -495,6 +509,7 @@ namespace TigerCubPC.Chart
 
                 DrawAxes(screen);
 				DrawGraph(screen);
+				screen.Dispose();
 
  
 			}
@@ -520,6 +535,7 @@ namespace TigerCubPC.Chart
 
             rAxis = new Rectangle(-1, _rectGraph.Bottom, this.ClientRectangle.Width + 1, this.ClientRectangle.Height - _rectGraph.Bottom);
             g.FillRectangle(brushAxis, rAxis);
+            brushAxis.Dispose();
 
             _vaxis.DrawAxis(g,0, this.ClientRectangle);
 
@@ -538,6 +554,7 @@ namespace TigerCubPC.Chart
 
                 SolidBrush brushGraph = new SolidBrush(Color.White);
                 g.FillRectangle(brushGraph, _rectGraph);
+                brushGraph.Dispose();
 
                 g.SmoothingMode = SmoothingMode.None;
 
@@ -692,6 +709,7 @@ namespace TigerCubPC.Chart
                     log.Error("Exception drawing graph", ex);
 
 				}
+				path.Dispose();
 
 			}
 		}
@@ -705,6 +723,7 @@ namespace TigerCubPC.Chart
 			
 				path.AddEllipse(x - 5, y - 5, 10, 10);
 				g.DrawPath(Pens.Red, path);
+				path.Dispose();
 			}
 			catch
 			{
@@ -718,6 +737,7 @@ namespace TigerCubPC.Chart
 			GraphicsPath path = new GraphicsPath();
 
 			g.DrawLine(Pens.Green, start, end);
+			path.Dispose();
 
 		}
 
@@ -740,16 +760,18 @@ namespace TigerCubPC.Chart
             // pixels left of the marker line.
             float y = ClientRectangle.Top+2;
 
-            g.DrawString(_cub.Gas + ": " + StringUtils.FormatReading(_run.Values[row].Value,_cub.PPBResolution), f, new SolidBrush(Color.Black), x - 20, y);
+            g.DrawString(_cub.Gas + ": " + StringUtils.FormatReading(_run.Values[row].Value,_cub.PPBResolution), f, Brushes.Black, x - 20, y);
             y += f.Height;
-            g.DrawString(StringUtils.FormatTime(_run.Values[row].Time), f, new SolidBrush(Color.Black), x - 20, y);
+            g.DrawString(StringUtils.FormatTime(_run.Values[row].Time), f, Brushes.Black, x - 20, y);
+            f.Dispose();
 		}
 
 		private void DrawTrackingRectangle()
 		{
 			Graphics g = CreateGraphics();
 			DrawAll(g,false);
-			g.DrawRectangle(new Pen(Color.Red),_tracking_rectangle);
+			g.DrawRectangle(Pens.Red,_tracking_rectangle);
+			g.Dispose();
 		}
 
 
@@ -859,7 +881,7 @@ namespace TigerCubPC.Chart
 			_mouseMode = MouseModes.reading;
 			Cursor = Cursors.Default;
 
-            if (Preferences.GetBool(Preferences.DoT90Test, false) && SoftwareLicence.Instance.FeatureEnabled(SoftwareLicence.FeatureId.T90) && _run.IsBumpTest)
+            if (Preferences.GetBool(Preferences.DoT90Test, false) && SoftwareLicence.Instance.FeatureEnabled(SoftwareLicence.FeatureId.T90) && _run != null && _run.IsBumpTest)
             {
                 if (ValidRun())
                 {
