@@ -122,37 +122,24 @@ namespace TigerCubPC.Tests
         [Fact]
         public void DatalogChartWithNoRunYetTakesAClickAndZoomToFit()
         {
-            string options = Folders.OptionsIniFile;
-            System.Collections.ArrayList features = SoftwareLicence.Instance.Features;
-            try
+            using (Form host = new Form())
             {
-                Folders.OptionsIniFile = Path.Combine(_dir, "options.ini");
-                Preferences.Set(Preferences.DoT90Test, true);
-                SoftwareLicence.Instance.Features = new System.Collections.ArrayList { new Feature("T90") { enabled = true, ExpiryDate = DateTime.UtcNow.AddDays(1) } };
-                using (Form host = new Form())
-                {
-                    ctlDatalog screen = new ctlDatalog();
-                    host.Controls.Add(screen);
-                    host.Show();
-                    Control chart = screen.Controls.Find("chart", true)[0];
-                    MenuStrip menu = (MenuStrip)screen.Controls.Find("menuStrip1", true)[0];
-                    ToolStripItemCollection items = ((ToolStripMenuItem)menu.Items[0]).DropDownItems;
-                    MouseEventArgs left = new MouseEventArgs(MouseButtons.Left, 1, chart.Width / 2, chart.Height / 2, 0);
+                ctlDatalog screen = new ctlDatalog();
+                host.Controls.Add(screen);
+                host.Show();
+                Control chart = screen.Controls.Find("chart", true)[0];
+                MenuStrip menu = (MenuStrip)screen.Controls.Find("menuStrip1", true)[0];
+                ToolStripItemCollection items = ((ToolStripMenuItem)menu.Items[0]).DropDownItems;
+                MouseEventArgs left = new MouseEventArgs(MouseButtons.Left, 1, chart.Width / 2, chart.Height / 2, 0);
 
-                    GridTests.Call(chart, typeof(Control), "OnMouseClick", left);
-                    GridTests.Call(chart, typeof(Control), "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, left.X, left.Y, -120));
-                    // Zoom Area, then a press and release on the chart.
-                    items[4].PerformClick();
-                    GridTests.Call(chart, typeof(Control), "OnMouseDown", left);
-                    GridTests.Call(chart, typeof(Control), "OnMouseUp", left);
-                    // Zoom To Fit.
-                    items[3].PerformClick();
-                }
-            }
-            finally
-            {
-                SoftwareLicence.Instance.Features = features;
-                Folders.OptionsIniFile = options;
+                GridTests.Call(chart, typeof(Control), "OnMouseClick", left);
+                GridTests.Call(chart, typeof(Control), "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, left.X, left.Y, -120));
+                // Zoom Area, then a press and release on the chart.
+                items[4].PerformClick();
+                GridTests.Call(chart, typeof(Control), "OnMouseDown", left);
+                GridTests.Call(chart, typeof(Control), "OnMouseUp", left);
+                // Zoom To Fit.
+                items[3].PerformClick();
             }
         }
 
