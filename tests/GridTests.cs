@@ -80,14 +80,14 @@ namespace TigerCubPC.Tests
             return cub;
         }
 
-        static Bitmap Draw(Control c)
+        internal static Bitmap Draw(Control c)
         {
             Bitmap b = new Bitmap(c.Width, c.Height);
             c.DrawToBitmap(b, new Rectangle(Point.Empty, c.Size));
             return b;
         }
 
-        static int CountPixels(Bitmap b, Color colour)
+        internal static int CountPixels(Bitmap b, Color colour)
         {
             int n = 0;
             for (int x = 0; x < b.Width; x++)

@@ -326,6 +326,7 @@ namespace TigerCubPC.Tests
         [Fact]
         public void BumpTestResultAndDateShowAndItsLogOpens()
         {
+            CubGrid grid = Grid();
             Cub cub = Docked();
             cub.StartBumpTest(false);
             List<CommsStage> seen = Until(CommsStage.ReadBumpDatalog, CommsStage.BumpFailed);
@@ -337,6 +338,9 @@ namespace TigerCubPC.Tests
             Assert.True(cub.BumpRun.IsBumpTest);
             Assert.Equal(21, cub.BumpRun.Values.Count);
             Assert.False(cub.Busy);
+            // The passed result shows green in the bump cell.
+            BumpView bump = Row(grid, cub).OfType<BumpView>().Single();
+            Assert.True(GridTests.CountPixels(GridTests.Draw(bump), System.Drawing.Color.Green) > 0);
         }
 
         [Fact]

@@ -28,6 +28,12 @@ namespace GridExtensions
             {
                 components.Dispose();
             }
+            if( disposing )
+            {
+                _theCub.BatteryEvent -= new Cub.BatteryEventDelegate(_theCub_BatteryEvent);
+                _theCub.PresentEvent -= this._theCub_PresentEvent;
+                _timer.Dispose();
+            }
             base.Dispose( disposing );
         }
 
@@ -147,12 +153,15 @@ namespace GridExtensions
 
         public virtual SizeF Measure(Graphics g)
         {
-            return (g.MeasureString("XXXXX", new Font(FontFamily.GenericSansSerif, 12)));
+            using (Font f = new Font(FontFamily.GenericSansSerif, 12))
+                return (g.MeasureString("XXXXX", f));
         }
 
         private void BattStatus_Paint( object sender, PaintEventArgs e )
         {
-            SizeF s = e.Graphics.MeasureString("X", new Font(FontFamily.GenericSansSerif, 12));
+            Font f = new Font(FontFamily.GenericSansSerif, 12);
+            SizeF s = e.Graphics.MeasureString("X", f);
+            f.Dispose();
             Rectangle r;
 
             // The bar is indented by one "X" width on both sides and is one third of a line tall,
@@ -167,7 +176,7 @@ namespace GridExtensions
                 {
                     if (this._flash)
                     {
-                        e.Graphics.FillRectangle(new SolidBrush(Color.Red), this.ClientRectangle);
+                        e.Graphics.FillRectangle(Brushes.Red, this.ClientRectangle);
                     }
                 }
                 DrawLevel(e.Graphics, r, _theCub.BatteryState);
@@ -181,7 +190,8 @@ namespace GridExtensions
                     sf.LineAlignment = StringAlignment.Near;
                     sf.Trimming = StringTrimming.None;
                     sf.FormatFlags = StringFormatFlags.NoWrap;
-                    e.Graphics.DrawString(_theCub.Connection.Station.ChargeCurrent.ToString("#0") + " mA", this.Font, new SolidBrush(Color.Black), rf, sf);
+                    e.Graphics.DrawString(_theCub.Connection.Station.ChargeCurrent.ToString("#0") + " mA", this.Font, Brushes.Black, rf, sf);
+                    sf.Dispose();
                 }
             }
         }
@@ -189,13 +199,14 @@ namespace GridExtensions
         protected override void OnPaintBackground(System.Windows.Forms.PaintEventArgs e)
         {
             Rectangle r = this.ClientRectangle;
-            e.Graphics.FillRectangle(new SolidBrush(this.BackColor), r);
+            using (SolidBrush b = new SolidBrush(this.BackColor))
+                e.Graphics.FillRectangle(b, r);
         }
 
         private void DrawLevel(Graphics g, Rectangle r, int level)
         {
-            g.FillRectangle(new SolidBrush(Color.White), r);
-            g.DrawRectangle(new Pen(Color.Black), r);
+            g.FillRectangle(Brushes.White, r);
+            g.DrawRectangle(Pens.Black, r);
             // Example: level 45 on a 60 pixel bar fills 45 * 60 / 100 = 27 pixels; the result is
             // then inset by one pixel to stay inside the border.
             r.Width = level * r.Width / 100;
@@ -209,19 +220,19 @@ namespace GridExtensions
             {
                 if (!_flash)
                 {
-                    g.FillRectangle(new SolidBrush(Color.Red), r);
+                    g.FillRectangle(Brushes.Red, r);
                 }
                 _timer.Enabled = true;
             }
             else if (level < 30)
             {
                 _timer.Enabled = false;
-                g.FillRectangle(new SolidBrush(Color.Orange), r);
+                g.FillRectangle(Brushes.Orange, r);
             }
             else
             {
                 _timer.Enabled = false;
-                g.FillRectangle(new SolidBrush(Color.PaleGreen), r);
+                g.FillRectangle(Brushes.PaleGreen, r);
             }
         }
     }

@@ -94,15 +94,19 @@ namespace GridExtensions
 
                 // A NaN result means there is no reading to show, so the peak line is left out.
                 if (Double.IsNaN((TheCub as Cub).BumpResult))
+                {
+                    fmt.Dispose();
                     return;
-                g.DrawString(Language.Language.Peak, this.Font, new SolidBrush(Color.Black), txtRectLabel, fmt);
+                }
+                g.DrawString(Language.Language.Peak, this.Font, Brushes.Black, txtRectLabel, fmt);
                 // The value starts half way across the cell, e.g. at x + 60 in a cell 120 wide, so
                 // labels and values line up in two columns.
                 txtRectLabel.X += r.Width / 2.0f;
                 if ((TheCub as Cub).BumpTestResult)
-                    g.DrawString(StringUtils.FormatReading((TheCub as Cub).BumpResult, (TheCub as Cub).PPBResolution) + "ppm", this.Font, new SolidBrush(Color.Green), txtRectLabel, fmt);
+                    g.DrawString(StringUtils.FormatReading((TheCub as Cub).BumpResult, (TheCub as Cub).PPBResolution) + "ppm", this.Font, Brushes.Green, txtRectLabel, fmt);
                 else
-                    g.DrawString(StringUtils.FormatReading((TheCub as Cub).BumpResult, (TheCub as Cub).PPBResolution) + "ppm", this.Font, new SolidBrush(Color.Red), txtRectLabel, fmt);
+                    g.DrawString(StringUtils.FormatReading((TheCub as Cub).BumpResult, (TheCub as Cub).PPBResolution) + "ppm", this.Font, Brushes.Red, txtRectLabel, fmt);
+                fmt.Dispose();
             }
         }
     }

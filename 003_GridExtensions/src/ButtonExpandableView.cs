@@ -140,7 +140,7 @@ namespace GridExtensions
 		#region drawing functions
 		protected override void DrawShrunk(Graphics g, Rectangle r, Color c)
 		{
-			base.DrawShrunk(g, r, ForeColor);
+			base.DrawShrunk(g, r, c);
 			// Buttons are hidden while progress is shown, because the progress bar and reason text
 			// take their place.
 			if (!_progressing)
@@ -149,7 +149,7 @@ namespace GridExtensions
 		
 		protected override void DrawExpanded(Graphics g, Rectangle r, Color c)
 		{
-			base.DrawExpanded(g, r, ForeColor);
+			base.DrawExpanded(g, r, c);
 			if (!_progressing)
 				DrawButtons(g);
 		}		
@@ -175,7 +175,8 @@ namespace GridExtensions
 			if (e.Button == MouseButtons.Left && (!_progressing)) {
 				GridButton b = IsButtonHit(e.Location);
 				if (b != null) {
-					DrawButton(CreateGraphics(), b, true);
+					using (Graphics g = CreateGraphics())
+						DrawButton(g, b, true);
 				}
 			}
 		}
@@ -186,7 +187,8 @@ namespace GridExtensions
 			if (e.Button == MouseButtons.Left && (!_progressing)) {
 				GridButton b = IsButtonHit(e.Location);
 				if (b != null) {
-					DrawButton(CreateGraphics(), b, false);
+					using (Graphics g = CreateGraphics())
+						DrawButton(g, b, false);
 					// The press is drawn even on a disabled button, but the event is raised only
 					// if the button was enabled when redrawn.
 					if (b.Enabled) {
@@ -205,7 +207,8 @@ namespace GridExtensions
 			base.OnMouseLeave(e);			
 			foreach (GridButton b in _buttons) {
 				if (b.Pressed) {
-					DrawButton(this.CreateGraphics(), b, false);
+					using (Graphics g = this.CreateGraphics())
+						DrawButton(g, b, false);
 				}
 			}
 		}		

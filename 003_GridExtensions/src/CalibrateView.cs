@@ -89,7 +89,7 @@ namespace GridExtensions
             else
                 ForeColor = Color.Red;
 
-            base.DrawShrunk(g, r, c);
+            base.DrawShrunk(g, r, ForeColor);
         }
 
         protected override void DrawExpanded(System.Drawing.Graphics g, Rectangle r, Color c)
@@ -99,7 +99,7 @@ namespace GridExtensions
             else
                 ForeColor = Color.Red;
 
-            base.DrawExpanded(g, r, c);
+            base.DrawExpanded(g, r, ForeColor);
 
             
 
@@ -120,21 +120,22 @@ namespace GridExtensions
                 RectangleF rf = new RectangleF(r.X, ypos, r.Width, r.Height - ypos);
                 rf.X = r.X;
 
-                g.DrawString(Language.Language.Zero + ":", Font, new SolidBrush(Color.Black), rf, sf);
+                g.DrawString(Language.Language.Zero + ":", Font, Brushes.Black, rf, sf);
                 // Values start in the right half of the cell so the labels and values line up as
                 // two columns.
                 rf.X += r.Width/2f;
 
                 string text = (TheCub as Cub).CalAt0High + "," + (TheCub as Cub).CalAt0Low;
-                g.DrawString(text, Font, new SolidBrush(Color.Blue), rf, sf);
+                g.DrawString(text, Font, Brushes.Blue, rf, sf);
                 rf.Y += s.Height;
 
                 rf.X = r.X;
-                g.DrawString(Language.Language.Span + " (" + (TheCub as Cub).CalSpan + "):", Font, new SolidBrush(Color.Black), rf, sf);
+                g.DrawString(Language.Language.Span + " (" + (TheCub as Cub).CalSpan + "):", Font, Brushes.Black, rf, sf);
                 rf.X += r.Width/2f;
 
                 text = (TheCub as Cub).CalAt100High + "," + (TheCub as Cub).CalAt100Low;
-                g.DrawString(text, Font, new SolidBrush(Color.Blue), rf, sf);
+                g.DrawString(text, Font, Brushes.Blue, rf, sf);
+                sf.Dispose();
             }
         }
     }

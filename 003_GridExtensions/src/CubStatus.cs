@@ -29,6 +29,11 @@ namespace GridExtensions
                 components.Dispose();
             }
             base.Dispose(disposing);
+            if (disposing)
+            {
+                _bitmapDock.Dispose();
+                _bitmapCub.Dispose();
+            }
         }
 
         #region Component Designer generated code

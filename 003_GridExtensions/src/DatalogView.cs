@@ -157,6 +157,7 @@ namespace GridExtensions
                     // An empty rectangle means mouse clicks can never hit a run button while there
                     // are no runs.
                     _rect_run_button = new Rectangle(0,0,0,0);
+                    sf.Dispose();
                     return;
                 }
 
@@ -190,7 +191,7 @@ namespace GridExtensions
                 rf2.X += s.Width;
                 rf2.Width -= s.Width;
 
-                g.DrawString(StringUtils.FormatDateTime(run.StartTime), Font, new SolidBrush(Color.Black), rf2, sf);
+                g.DrawString(StringUtils.FormatDateTime(run.StartTime), Font, Brushes.Black, rf2, sf);
                 rf2.Y += s.Height;
                 rf.Y += s.Height;
 
@@ -198,22 +199,23 @@ namespace GridExtensions
                 // Minimum and Maximum are read through .Value, so they must be set on every run
                 // shown here.
                 line = Language.Language.Min + " " + StringUtils.FormatReading(run.Minimum.Value, (TheCub as Cub).PPBResolution);
-                g.DrawString(line, Font, new SolidBrush(Color.Black), rf2, sf);
+                g.DrawString(line, Font, Brushes.Black, rf2, sf);
                 rf2.Y += s.Height;
                 rf.Y += s.Height;
 
                 line = Language.Language.Max + " " + StringUtils.FormatReading(run.Maximum.Value, (TheCub as Cub).PPBResolution);
-                g.DrawString(line, Font, new SolidBrush(Color.Black), rf2, sf);
+                g.DrawString(line, Font, Brushes.Black, rf2, sf);
                 rf2.Y += s.Height;
                 rf.Y += s.Height;
 
                 line = Language.Language.STEL + " " + StringUtils.FormatReading(run.Stel, (TheCub as Cub).PPBResolution);
-                g.DrawString(line, Font, new SolidBrush(Color.Black), rf2, sf);
+                g.DrawString(line, Font, Brushes.Black, rf2, sf);
                 rf2.Y += s.Height;
                 rf.Y += s.Height;
 
                 line = Language.Language.TWA + " " + StringUtils.FormatReading(run.Twa, (TheCub as Cub).PPBResolution);
-                g.DrawString(line, Font, new SolidBrush(Color.Black), rf2, sf);
+                g.DrawString(line, Font, Brushes.Black, rf2, sf);
+                sf.Dispose();
                 rf2.Y += s.Height;
                 rf.Y += s.Height;
             }
@@ -362,7 +364,8 @@ namespace GridExtensions
                 if (!_progressing && _rect_run_button.Contains(e.Location))
                 {
                     _buttonRunDown = true;
-                    DrawRunButton(CreateGraphics(), _current_run, _rect_run_button, true);
+                    using (Graphics g = CreateGraphics())
+                        DrawRunButton(g, _current_run, _rect_run_button, true);
                 }
             }
             else if (e.Button == System.Windows.Forms.MouseButtons.Right)
@@ -384,7 +387,8 @@ namespace GridExtensions
                 if (!_progressing && _rect_run_button.Contains(e.Location))
                 {
                     _buttonRunDown = false;
-                    DrawRunButton(CreateGraphics(), _current_run, _rect_run_button, false);
+                    using (Graphics g = CreateGraphics())
+                        DrawRunButton(g, _current_run, _rect_run_button, false);
                     // The command ID carries the one-based run number, for example "Run3".
                     base.OnButtonPressed("Run" + _current_run);
                 }
@@ -398,7 +402,8 @@ namespace GridExtensions
             // cleared when the pointer leaves.
             if (_buttonRunDown)
             {
-                DrawRunButton(CreateGraphics(), _current_run, _rect_run_button, false);
+                using (Graphics g = CreateGraphics())
+                    DrawRunButton(g, _current_run, _rect_run_button, false);
             }
         }
 

@@ -62,7 +62,8 @@ namespace GridExtensions
                     fmt.FormatFlags = StringFormatFlags.NoWrap;
                     // ChargeCurrent is rounded to whole milliamps by "#0", e.g. 412.6 is shown as
                     // "Charge current: 413 mA".
-                    g.DrawString("Charge current: " + (TheCub as DockingStation).ChargeCurrent.ToString("#0") + " mA", this.Font, new SolidBrush(System.Drawing.Color.Black), txtRectTemp, fmt);
+                    g.DrawString("Charge current: " + (TheCub as DockingStation).ChargeCurrent.ToString("#0") + " mA", this.Font, Brushes.Black, txtRectTemp, fmt);
+                    fmt.Dispose();
                 }
         }
 

@@ -133,8 +133,8 @@ namespace GridExtensions
 		protected void DrawProgress(Graphics g, Rectangle r, int progress)
 		{
 			// get rid of the current underlying text
-			g.FillRectangle(new SolidBrush(Color.White), r);
-			g.DrawRectangle(new Pen(Color.Black), r);
+			g.FillRectangle(Brushes.White, r);
+			g.DrawRectangle(Pens.Black, r);
 			// Scales the fill to the percentage, e.g. 40 percent of a 200-pixel bar gives 80
 			// pixels; the one-pixel shifts keep the fill inside the border.
 			r.Width = (progress * r.Width) / 100;
@@ -142,7 +142,7 @@ namespace GridExtensions
 			r.Y += 1;
 			r.Height -= 1;
 			r.Width -= 1;
-			g.FillRectangle(new SolidBrush(Color.PaleGreen), r);
+			g.FillRectangle(Brushes.PaleGreen, r);
 		}
 		
 		protected virtual void DrawExpanded(Graphics g, Rectangle r, Color c)
@@ -158,11 +158,13 @@ namespace GridExtensions
 
 			// The minus marker is drawn only when something listens for expand clicks, i.e. when
 			// the cell can collapse.
+			SolidBrush brush = new SolidBrush(c);
 			if (ExpandButtonEvent != null) {
-				g.DrawString(" - " + Text, Font, new SolidBrush(c), rf, format);
+				g.DrawString(" - " + Text, Font, brush, rf, format);
 			} else {
-				g.DrawString(" " + Text, Font, new SolidBrush(c), rf, format);
+				g.DrawString(" " + Text, Font, brush, rf, format);
 			}
+			brush.Dispose();
 			
 			if (_progressing) {
 				sf = g.MeasureString("CC", Font);																           		
@@ -172,8 +174,9 @@ namespace GridExtensions
 				DrawProgress(g, rc, _progress);
 				rf.X = r.X;
 				rf.Y += 1.5f * sf.Height;
-				g.DrawString(_progress_reason, Font, new SolidBrush(Color.Black), rf, format);	
-			}			
+				g.DrawString(_progress_reason, Font, Brushes.Black, rf, format);	
+			}
+			format.Dispose();
 		}		
 		
 		protected virtual void DrawShrunk(Graphics g, Rectangle r, Color c)
@@ -188,11 +191,13 @@ namespace GridExtensions
 
             RectangleF rf = new RectangleF(ClientRectangle.X, ClientRectangle.Y, ClientRectangle.Width, ClientRectangle.Height);
 
+			SolidBrush brush = new SolidBrush(c);
 			if (ExpandButtonEvent != null) {
-				g.DrawString(" + " + Text, Font, new SolidBrush(c), rf, format);
+				g.DrawString(" + " + Text, Font, brush, rf, format);
 			} else {
-				g.DrawString(" " + Text, Font, new SolidBrush(c), rf, format);
+				g.DrawString(" " + Text, Font, brush, rf, format);
 			}
+			brush.Dispose();
 
 			if (_progressing) {
 				sf = g.MeasureString("CC", Font);																           	
@@ -200,8 +205,9 @@ namespace GridExtensions
 				DrawProgress(g, rc, _progress);
 				rf.X = r.X;
 				rf.Y += 1.5f * sf.Height;
-				g.DrawString(_progress_reason, Font, new SolidBrush(Color.Black), rf, format);		
+				g.DrawString(_progress_reason, Font, Brushes.Black, rf, format);		
 			}
+			format.Dispose();
 		}
 		#endregion
 				
@@ -215,7 +221,8 @@ namespace GridExtensions
 		{
 			Rectangle r = ClientRectangle;
 			
-			e.Graphics.FillRectangle(new SolidBrush(BackColor), r);
+			using (SolidBrush b = new SolidBrush(BackColor))
+				e.Graphics.FillRectangle(b, r);
 		}
 		
 		protected override void OnPaint(PaintEventArgs e)
@@ -275,7 +282,7 @@ namespace GridExtensions
 
 		protected void DrawButton(Graphics g, String text, Bitmap image, Rectangle rf, bool pressed, bool enabled)
 		{
-			g.FillRectangle(new SolidBrush(Color.LightGray), rf);		
+			g.FillRectangle(Brushes.LightGray, rf);		
 			
 			StringFormat format = new StringFormat();
 			format.Alignment = StringAlignment.Far;
@@ -284,17 +291,17 @@ namespace GridExtensions
      		format.FormatFlags =  StringFormatFlags.NoWrap;
 
 			if (pressed) {
-				g.DrawLine(new Pen(Color.Black), rf.X, rf.Y, rf.X + rf.Width, rf.Y);
-				g.DrawLine(new Pen(Color.Black), rf.X, rf.Y + rf.Height, rf.X, rf.Y);
-				g.DrawLine(new Pen(Color.White), rf.X + rf.Width, rf.Y, rf.X + rf.Width, rf.Y + rf.Height);
-				g.DrawLine(new Pen(Color.White), rf.X, rf.Y + rf.Height, rf.X + rf.Width, rf.Y + rf.Height);
+				g.DrawLine(Pens.Black, rf.X, rf.Y, rf.X + rf.Width, rf.Y);
+				g.DrawLine(Pens.Black, rf.X, rf.Y + rf.Height, rf.X, rf.Y);
+				g.DrawLine(Pens.White, rf.X + rf.Width, rf.Y, rf.X + rf.Width, rf.Y + rf.Height);
+				g.DrawLine(Pens.White, rf.X, rf.Y + rf.Height, rf.X + rf.Width, rf.Y + rf.Height);
 				rf.X += 1;
 				rf.Y += 1;
 			} else {
-				g.DrawLine(new Pen(Color.White), rf.X, rf.Y, rf.X + rf.Width, rf.Y);
-				g.DrawLine(new Pen(Color.White), rf.X, rf.Y + rf.Height, rf.X, rf.Y);
-				g.DrawLine(new Pen(Color.Black), rf.X + rf.Width, rf.Y, rf.X + rf.Width, rf.Y + rf.Height);
-				g.DrawLine(new Pen(Color.Black), rf.X, rf.Y + rf.Height, rf.X + rf.Width, rf.Y + rf.Height);
+				g.DrawLine(Pens.White, rf.X, rf.Y, rf.X + rf.Width, rf.Y);
+				g.DrawLine(Pens.White, rf.X, rf.Y + rf.Height, rf.X, rf.Y);
+				g.DrawLine(Pens.Black, rf.X + rf.Width, rf.Y, rf.X + rf.Width, rf.Y + rf.Height);
+				g.DrawLine(Pens.Black, rf.X, rf.Y + rf.Height, rf.X + rf.Width, rf.Y + rf.Height);
 			}
 		
 			if (image != null) {
@@ -303,11 +310,12 @@ namespace GridExtensions
 			
 			if (!String.IsNullOrEmpty(text)) {
 				if (enabled) {
-					g.DrawString(text, Font, new SolidBrush(Color.Black), rf, format);
+					g.DrawString(text, Font, Brushes.Black, rf, format);
 				} else {
-					g.DrawString(text, Font, new SolidBrush(Color.DarkGray), rf, format);
+					g.DrawString(text, Font, Brushes.DarkGray, rf, format);
 				}
 			}
+			format.Dispose();
 		}
 		
 		/// <summary>

@@ -40,7 +40,8 @@ namespace GridExtensions
 
             // Edges are drawn with lines: light top and left with dark right and bottom look
             // raised, and the reverse looks sunken.
-            g.FillRectangle(new SolidBrush(BackColor), ClientRectangle);
+            using (Brush back = new SolidBrush(BackColor))
+                g.FillRectangle(back, ClientRectangle);
             StringFormat fmt = new StringFormat();
             fmt.Alignment = StringAlignment.Center; fmt.LineAlignment = StringAlignment.Center;
             fmt.Trimming = StringTrimming.None; fmt.FormatFlags = StringFormatFlags.NoWrap;
@@ -48,20 +49,20 @@ namespace GridExtensions
             Rectangle r = ClientRectangle;
             if (Pressed)
             {
-                g.DrawLine(new Pen(Color.Black), r.X, r.Y, r.X + r.Width, r.Y);
-                g.DrawLine(new Pen(Color.Black), r.X, r.Y + r.Height, r.X, r.Y);
-                g.DrawLine(new Pen(Color.White), r.X + r.Width, r.Y, r.X + r.Width, r.Y + r.Height); ;
-                g.DrawLine(new Pen(Color.White), r.X, r.Y + r.Height, r.X + r.Width, r.Y + r.Height);
+                g.DrawLine(Pens.Black, r.X, r.Y, r.X + r.Width, r.Y);
+                g.DrawLine(Pens.Black, r.X, r.Y + r.Height, r.X, r.Y);
+                g.DrawLine(Pens.White, r.X + r.Width, r.Y, r.X + r.Width, r.Y + r.Height); ;
+                g.DrawLine(Pens.White, r.X, r.Y + r.Height, r.X + r.Width, r.Y + r.Height);
                 // When pressed, the content moves by one pixel down and right so the button looks
                 // pushed in.
                 r.X += 1; r.Y += 1;
             }
             else
             {
-                g.DrawLine(new Pen(Color.White), r.X, r.Y, r.X + r.Width, r.Y);
-                g.DrawLine(new Pen(Color.White), r.X, r.Y + r.Height, r.X, r.Y);
-                g.DrawLine(new Pen(Color.Black), r.X + r.Width, r.Y, r.X + r.Width, r.Y + r.Height); ;
-                g.DrawLine(new Pen(Color.Black), r.X, r.Y + r.Height, r.X + r.Width, r.Y + r.Height);
+                g.DrawLine(Pens.White, r.X, r.Y, r.X + r.Width, r.Y);
+                g.DrawLine(Pens.White, r.X, r.Y + r.Height, r.X, r.Y);
+                g.DrawLine(Pens.Black, r.X + r.Width, r.Y, r.X + r.Width, r.Y + r.Height); ;
+                g.DrawLine(Pens.Black, r.X, r.Y + r.Height, r.X + r.Width, r.Y + r.Height);
             }
 
             // Text and image are both drawn when both are set, but only one of them decides the
@@ -69,10 +70,13 @@ namespace GridExtensions
             if (!String.IsNullOrEmpty(Text))
             {
                 if (Enabled)
-                    g.DrawString(Text, Font, new SolidBrush(TextColor), r, fmt);
+                    using (Brush text = new SolidBrush(TextColor))
+                        g.DrawString(Text, Font, text, r, fmt);
                 else
-                    g.DrawString(Text, Font, new SolidBrush(DisabledTextColor), r, fmt);
+                    using (Brush text = new SolidBrush(DisabledTextColor))
+                        g.DrawString(Text, Font, text, r, fmt);
             }
+            fmt.Dispose();
 
 
             if (Image != null)
@@ -85,6 +89,7 @@ namespace GridExtensions
                     g.DrawImage(Image, r);
                     Brush b = new SolidBrush(Color.FromArgb(150, Color.LightGray));
                     g.FillRectangle(b, r);
+                    b.Dispose();
                 }
         }
 

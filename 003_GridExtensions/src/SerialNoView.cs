@@ -57,6 +57,10 @@ namespace GridExtensions
                     // rather than restarted.
                     if (this._timer == null || !this._timer.Enabled)
                     {
+                        if (this._timer != null)
+                        {
+                            this._timer.Dispose();
+                        }
                         this._timer = new System.Windows.Forms.Timer();
                         this._timer.Interval = 500;
                         this._timer.Tick += new EventHandler(_timer_Tick);
@@ -67,12 +71,12 @@ namespace GridExtensions
                     if (this._flash)
                     {
                         this._flash = false;
-                        e.Graphics.FillRectangle(new SolidBrush(Color.White), r);
+                        e.Graphics.FillRectangle(Brushes.White, r);
                     }
                     else
                     {
                         this._flash = true;
-                        e.Graphics.FillRectangle(new SolidBrush(Color.Red), r);
+                        e.Graphics.FillRectangle(Brushes.Red, r);
                     }
                 }
                 else
@@ -81,7 +85,7 @@ namespace GridExtensions
                     {
                         this._timer.Enabled = false;
                     }
-                    e.Graphics.FillRectangle(new SolidBrush(Color.White), r);
+                    e.Graphics.FillRectangle(Brushes.White, r);
                 }
             }
             else
@@ -90,7 +94,7 @@ namespace GridExtensions
                 {
                     this._timer.Enabled = false;
                 }
-                e.Graphics.FillRectangle(new SolidBrush(Color.White), r);
+                e.Graphics.FillRectangle(Brushes.White, r);
             }
         }
 
@@ -104,6 +108,10 @@ namespace GridExtensions
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing && (this._timer != null))
+            {
+                this._timer.Dispose();
             }
             base.Dispose(disposing);
         }
