@@ -438,6 +438,16 @@ namespace TigerCubPC.Tests
             Assert.True(Find<CheckBox>(page, "cbAlarmLatch").Checked);
             // Toluene's factor with the 10.6 eV lamp, in thousandths.
             Assert.Equal(500, cub.PIDFactor);
+
+            // Units the sensor does not list: none is selected, and the configuration is still
+            // sent with the instrument's own units.
+            cub.Units = SensorTableLine.UNITS.UNKNOWN;
+            page = ConfigPage(cub);
+            Assert.Null(Find<ComboBox>(page, "cbUnits").SelectedItem);
+            AnswerYes();
+            Find<Button>(page, "buttonSend").PerformClick();
+            Until(CommsStage.WroteConfig);
+            Assert.Equal(SensorTableLine.UNITS.UNKNOWN, cub.Units);
         }
 
         [Fact]

@@ -78,6 +78,15 @@ namespace TigerCubPC.Tests
                 Assert.Equal(9, backs);
                 Assert.Equal("preferences", shown());
                 Assert.True(forward.Enabled);
+
+                // An instrument's configuration opened from the grid, then the dock view: Back
+                // shows the configuration alone, with no view's button checked.
+                GridTests.Call(form, typeof(MainForm), "cubGrid1_ConfigButtonEvent", new TigerCub.Cub("C0NAV"));
+                Assert.Equal("ctlCubConfig1", shown());
+                click("toolStripButtonDock");
+                back.PerformClick();
+                Assert.Equal("ctlCubConfig1", shown());
+                Assert.DoesNotContain(bar.Items.OfType<ToolStripButton>(), b => b.Checked);
             }
         }
     }

@@ -524,7 +524,7 @@ namespace TigerCubPC
 
 
             // If no sensor is selected, the units and SensorConfig are left as they were. If no
-            // listed unit matches the selected description, _cub.Units is unchanged.
+            // unit is selected or no listed unit matches it, _cub.Units is unchanged.
             SensorTableLine line = (SensorTableLine)cbSensor.SelectedItem;
             
             // Units
@@ -532,7 +532,7 @@ namespace TigerCubPC
             {
                 foreach (SensorTableLine.UNITS unit in line.AvailableUnits)
                 {
-                    if (cbUnits.SelectedItem.Equals(unit.GetDescription()))
+                    if (unit.GetDescription().Equals(cbUnits.SelectedItem))
                     {
                         _cub.Units = unit;
                         line.SelectedUnits1 = unit;
@@ -558,8 +558,8 @@ namespace TigerCubPC
             String gas2 = GetGas(line, 1);
 
             // The molecular weights are sent in tenths. An unknown or empty gas name gives 0.
-            _cub.Gas1_MolecularWeight = (ushort) (10*GetGasMW(gas));
-            _cub.Gas2_MolecularWeight = (ushort) (10*GetGasMW(gas2));
+            _cub.Gas1_MolecularWeight = (ushort) Math.Round(10*GetGasMW(gas));
+            _cub.Gas2_MolecularWeight = (ushort) Math.Round(10*GetGasMW(gas2));
 
             // A failure setting the gas name is swallowed so that the remaining settings are still
             // sent. In that case _cub keeps its previous gas name, and the factors below use it.
@@ -1034,7 +1034,7 @@ namespace TigerCubPC
         /// <summary>
         /// Returns 0 when no name matches or the lookup throws.
         /// </summary>
-        private int GetGasMW(string gas)
+        private float GetGasMW(string gas)
         {
             string tstr = gas.LimitLength(32); 
 
@@ -1048,7 +1048,7 @@ namespace TigerCubPC
                 {
                     if (dr[Gastable.GT_COL_Gas_name].ToString().LimitLength(32).Equals(tstr))
                     {
-                        return (int)(float) dr[Gastable.GT_COL_Molecular_weight] ;
+                        return (float) dr[Gastable.GT_COL_Molecular_weight] ;
                     }
                 }
             }
@@ -1406,6 +1406,7 @@ namespace TigerCubPC
                 FormFeatureManage mfrmManageFeatures = new FormFeatureManage();
                 mfrmManageFeatures.SerialNo = _cub.SerialNo;
                 mfrmManageFeatures.ShowDialog();
+                mfrmManageFeatures.Dispose();
                 _cub.ReadFeaturesFile();
             }
         }

@@ -17,6 +17,7 @@ namespace TigerCubPC
             {
                 components.Dispose();
             }
+            Upgrade.UpgradeChecker.GetChecker().NewVersionDownloadedEvent -= chk_NewVersionDownloadedEvent;
             base.Dispose(disposing);
         }
 

@@ -136,8 +136,8 @@ namespace TigerCubPC
         /// </summary>
         private void StartUpgradeCheck()
         {
-            // Each call creates a new worker, and UpgradeCheck subscribes to
-            // NewVersionDownloadedEvent every time, so repeated polls add repeated handlers.
+            // Each call creates a new worker; UpgradeCheck takes off its handler before adding it,
+            // so repeated polls leave one handler on NewVersionDownloadedEvent.
             BackgroundWorker bg = new BackgroundWorker();
             bg.DoWork += new DoWorkEventHandler(UpgradeCheck);
             bg.RunWorkerAsync();
@@ -283,6 +283,7 @@ namespace TigerCubPC
             {
                 HandleNewVersionDownloaded(detail);
             }
+            chk.NewVersionDownloadedEvent -= new UpgradeChecker.NewVersionDownloadedEventHandler(chk_NewVersionDownloadedEvent);
             chk.NewVersionDownloadedEvent += new UpgradeChecker.NewVersionDownloadedEventHandler(chk_NewVersionDownloadedEvent);
             chk.CheckNewVersionAvailableOnWeb();
         }
@@ -310,6 +311,10 @@ namespace TigerCubPC
                 this.Invoke(del, new object[] { detail });
                 return;
             }
+            // Without a handle nothing can be marshalled, so a check that ends before the page is
+            // first shown leaves it; ShowHelp checks again each time the page is shown.
+            if (!IsHandleCreated)
+                return;
             if (detail.UpgradeType == WSClient.TigerSoftwareType.Cub && detail.version > new Version(Application.ProductVersion))
             {
                 _currentUpgrade = detail;

@@ -524,7 +524,7 @@ namespace TigerCubPC
                     if (args.Stage != _previous_stage)
                     {
                         _previous_stage = args.Stage;
-                        this.grid1.InvalidateRange(new Range(row, 0, row, this.grid1.ColumnsCount));
+                        this.grid1.InvalidateRange(new Range(row, 0, row, this.grid1.ColumnsCount - 1));
                     }
                 }
             }
@@ -855,6 +855,7 @@ namespace TigerCubPC
                     // Start the export process
                     (cub as Cub).ExportCSV(d.FileName, null);
                 }
+                d.Dispose();
             }
             else if (text.StartsWith("Run"))
             {
@@ -906,6 +907,7 @@ namespace TigerCubPC
                             CubMessageBox.Show((cub as Cub).UpgradeFailReason);
                         }
                     }
+                    d.Dispose();
                 }
                 else
                 {

@@ -181,6 +181,7 @@ namespace TigerCubPC
 
                 if (System.Windows.Forms.DialogResult.OK == saveFD.ShowDialog())
                     (cub as Cub).ExportCSV(saveFD.FileName, null);
+                saveFD.Dispose();
             }
         }
 

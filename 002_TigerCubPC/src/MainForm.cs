@@ -289,9 +289,9 @@ namespace TigerCubPC
                 PushNavigation(data);
             }
 
-            // This hides only the grid, not every view. Config is expected to be opened from the
-            // grid, and the tool button states are left as they are.
-            cubGrid1.Visible = false;
+            // Every other view is hidden and its tool button unchecked, as Back or Forward may
+            // reopen the configuration from any view.
+            HideAll();
             ctlCubConfig1.SetCub(cub);
             ctlCubConfig1.Visible = true;
         }
@@ -617,6 +617,7 @@ namespace TigerCubPC
             // Opening a new view through any path other than Forward starts a new branch, so the
             // entries that could be replayed forward no longer apply.
             _navigation_forward.Clear();
+            toolStripButtonForward.Enabled = false;
         }
     }
 }

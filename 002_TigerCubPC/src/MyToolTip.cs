@@ -30,11 +30,12 @@ namespace TigerCubPC
         }
 
         /// <summary>
-        /// The container argument is not used, so this tooltip is not disposed along with a form's
+        /// The tooltip is added to the container, so it is disposed along with a form's
         /// components.
         /// </summary>
         public MyToolTip(System.ComponentModel.IContainer Cont)
         {
+            Cont.Add(this);
             this.OwnerDraw = true;
             this.Draw += new DrawToolTipEventHandler(this.OnDraw);
             this.Popup += new PopupEventHandler(this.OnPopup);
@@ -64,8 +65,10 @@ namespace TigerCubPC
 
             // The size is measured with this.Font; if Font is null, MeasureString falls back on no
             // font and the call fails.
-            SizeF sizeF = e.AssociatedControl.CreateGraphics().MeasureString(GetToolTip(e.AssociatedControl), this.Font);//获取tooltip width height
+            Graphics g = e.AssociatedControl.CreateGraphics();
+            SizeF sizeF = g.MeasureString(GetToolTip(e.AssociatedControl), this.Font);//获取tooltip width height
             e.ToolTipSize = new System.Drawing.Size(Convert.ToInt32(sizeF.Width), Convert.ToInt32(sizeF.Height));//设置tooltip width height
+            g.Dispose();
         
         }
 
