@@ -204,7 +204,7 @@ namespace TigerCubPC
                         firmware.Progress( "", 100, 100 );
                         break;
                 }
-                this.grid1.InvalidateRange(new Range(station.GridRow, 0, station.GridRow, this.grid1.ColumnsCount));
+                this.grid1.InvalidateRange(new Range(station.GridRow, 0, station.GridRow, this.grid1.ColumnsCount - 1));
             }
         }
 
