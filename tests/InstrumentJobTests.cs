@@ -244,28 +244,31 @@ namespace TigerCubPC.Tests
 
         /// <summary>
         /// The stand-in's port, joined as DockingStationManager joins a dock, with the instrument's
-        /// answer to one request replaced by the given one (none for null).
+        /// answer to one request (at addresses from the given one) replaced by the given one (none
+        /// for null).
         /// </summary>
         class Tap : IComm
         {
             readonly DockDevice _port;
             readonly byte _command;
             readonly byte[] _answer;
+            readonly int _from;
             public readonly List<byte[]> Sent = new List<byte[]>();
             public event CommByteReceivedHandler CommByteReceived;
 
-            public Tap(string link, byte command, byte[] answer)
+            public Tap(string link, byte command, byte[] answer, int from = 0)
             {
                 _port = new DockDevice(new CompatibleDevice(link, link));
                 _port.CommByteReceived += b => CommByteReceived(b);
                 _command = command;
                 _answer = answer;
+                _from = from;
             }
 
             public bool Send(byte[] b)
             {
                 lock (Sent) Sent.Add(b);
-                if (b[3] != DockMessage.MSG_PASSTHROUGH || b[4] != _command) return _port.Send(b);
+                if (b[3] != DockMessage.MSG_PASSTHROUGH || b[4] != _command || (b[6] << 8 | b[7]) < _from) return _port.Send(b);
                 byte[] reply = _answer == null ? new byte[0] : new DockMessage { Command = DockMessage.MSG_PASSTHROUGHREPLY, Data = _answer }.FormatMessageToSend();
                 Task.Run(() => { foreach (byte x in reply) CommByteReceived(x); });
                 return true;
@@ -508,6 +511,63 @@ namespace TigerCubPC.Tests
             Assert.False(cub.IsCalValid);
             Assert.False(cub.Busy);
         }
+
+        [Fact]
+        public void FailedBumpResultEndsTheBumpAndTheAfterDownloadStepsGoOn()
+        {
+            var tap = new Tap(_link, CubMessage.MSG_BUMP, new byte[] { CubMessage.RPLY_BUMP, 1, 1 });
+            // The bump after the download fails; the download's steps still run to their end.
+            Preferences.Set(Preferences.BumpTest, true);
+            Cub cub = Tapped(tap);
+            Assert.False(cub.Busy);
+            Preferences.Set(Preferences.BumpTest, false);
+
+            cub.StartBumpTest(false);
+            List<CommsStage> seen = Until(CommsStage.BumpFailed, CommsStage.ReadBumpDatalog);
+            Assert.Equal(CommsStage.BumpFailed, seen.Last());
+            // Its progress ends with it.
+            Thread.Sleep(1500);
+            while (_stages.TryTake(out _)) { }
+            Thread.Sleep(1500);
+            Assert.DoesNotContain(CommsStage.DoBumpTest, _stages.ToArray());
+            Assert.False(cub.Busy);
+        }
+
+        [Fact]
+        public void ErrorRepliesToReadChunksEndTheDownloadAndCloseItsFiles()
+        {
+            // Refused from 0x80 on: the config's second half and the whole datalog.
+            var tap = new Tap(_link, CubMessage.MSG_READ_EEPROM, new byte[] { CubMessage.RPLY_ERROR, 1, CubMessage.ERR_EEPROMFAIL }, 0x80);
+            Cub cub = Tapped(tap);
+
+            Assert.False(cub.Busy);
+            Assert.Equal(0x80, new FileInfo(Folders.InstrumentConfig(Serial)).Length);
+            File.Open(Folders.InstrumentConfig(Serial), FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
+            File.Open(Folders.InstrumentDatalog(Serial), FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
+        }
+
+        [Fact]
+        public void ErrorReplyToAConfigChunkEndsTheWrite()
+        {
+            var tap = new Tap(_link, CubMessage.MSG_WRITE_EEPROM, new byte[] { CubMessage.RPLY_ERROR, 1, CubMessage.ERR_EEPROMFAIL });
+            Cub cub = Tapped(tap);
+            cub.Name = "Renamed";
+            cub.WriteConfig();
+            Until(CommsStage.WroteConfig);
+            Assert.False(cub.Busy);
+        }
+
+        [Fact]
+        public void ErrorReplyToAnUpgraderChunkEndsItsWriteAsFailed()
+        {
+            var tap = new Tap(_link, CubMessage.MSG_ERASEINFO, new byte[] { CubMessage.RPLY_ERROR, 1, CubMessage.ERR_EEPROMFAIL });
+            Cub cub = Tapped(tap);
+            var done = new ManualResetEvent(false);
+            cub.Connection.WriteUpgradeDone += c => done.Set();
+            cub.Connection.WriteUpgradeFile(new byte[64], null);
+            Assert.True(done.WaitOne(5000));
+            Assert.False(cub.Connection.WriteResult);
+        }
     }
 
     /// <summary>The rules the jobs rest on that need no instrument.</summary>
@@ -594,6 +654,13 @@ namespace TigerCubPC.Tests
             Assert.Equal(2, read.HomeScreen);
             Assert.True(read.AutoStart);
             Assert.Same(SensorTable.Instance.Table[0], read.FindSensorTabledata());
+
+            // A name past its 32 bytes is cut there and leaves the gas names as they were.
+            cub.Name = "Tank farm north, pump house 2, bay 14, line 3";
+            File.WriteAllBytes(Folders.InstrumentConfig("C0E1"), cub.EncodeRawConfig());
+            read = new Cub("C0E1");
+            Assert.Equal("Tank farm north, pump house 2, b", read.Name);
+            Assert.Equal("Toluene", read.PIDGas);
         }
 
         [Fact]

@@ -170,9 +170,15 @@ namespace TigerCub
                 BinaryReader br = new BinaryReader(File.Open(dataPath, FileMode.Open));
                 // An offset longer than the file makes this negative and ReadBytes throws.
                 int total_len = (int)br.BaseStream.Length - offset;
-                br.ReadBytes(offset);
-                FirmwareData = br.ReadBytes(total_len);
-                br.Close();
+                try
+                {
+                    br.ReadBytes(offset);
+                    FirmwareData = br.ReadBytes(total_len);
+                }
+                finally
+                {
+                    br.Close();
+                }
 
                 // Now generate the checksum
                 FileCsum = 0;

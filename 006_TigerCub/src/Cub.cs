@@ -638,9 +638,10 @@ namespace TigerCub
         /// <param name="filename"></param>
         public void ExportCSV(string filename, DatalogRun run)
         {
+            StreamWriter wtr = null;
             try
             {
-                StreamWriter wtr = new StreamWriter(filename, false, System.Text.Encoding.UTF8);
+                wtr = new StreamWriter(filename, false, System.Text.Encoding.UTF8);
                 wtr.WriteLine(Language.Language.SerialNumber + "," + SerialNo);
                 wtr.WriteLine(Language.Language.Name + "," + Name);
                 wtr.WriteLine(Language.Language.FirmwareVersion + "," + StringUtils.GetExportableValue(FirmwareVersion));
@@ -686,6 +687,11 @@ namespace TigerCub
             catch (Exception e)
             {
                 log.Error("Problem exporting " + SerialNo + " to " + filename + ": " + e.Message);
+            }
+            finally
+            {
+                if (wtr != null)
+                    wtr.Close();
             }
         }
 
@@ -1107,17 +1113,23 @@ namespace TigerCub
         {
             string filename = Path.Combine(Folders.InstrumentFolder(SerialNo), "extrainfo.xml");
             
+            TextWriter writer = null;
             try
             {
                 ExtraCubInfo eci = new ExtraCubInfo(this);
                 System.Xml.Serialization.XmlSerializer xs = new System.Xml.Serialization.XmlSerializer(typeof(ExtraCubInfo));
-                TextWriter writer = new StreamWriter(filename);
+                writer = new StreamWriter(filename);
                 xs.Serialize(writer, eci);
                 writer.Close();
             }
             catch (Exception e)
             {
                 log.Error("Error serializing ExtraCubInfo " + filename, e);
+            }
+            finally
+            {
+                if (writer != null)
+                    writer.Close();
             }
         }
 
@@ -1468,10 +1480,9 @@ namespace TigerCub
             Array.Copy(CalData, 0, raw, 0x66, CalData.Length);
 
 
-            // Name is copied without a length limit. A name longer than 32 bytes runs into the
-            // PIDGas slot at 0xa0.
+            // Name, like the gas names, keeps to its 32-byte slot; a longer one is cut there.
             x = Encoding.ASCII.GetBytes(Name);
-            Array.Copy(x, 0, raw, 0x80, x.Length);
+            Array.Copy(x, 0, raw, 0x80, (x.Length > 32 ? 32 : x.Length));
 
             x = Encoding.ASCII.GetBytes(PIDGas);
             Array.Copy(x, 0, raw, 0xa0, (x.Length > 32 ? 32 : x.Length));
@@ -2068,7 +2079,16 @@ namespace TigerCub
                     if (m.Data[0] != 0)
                     {
                         Busy = false;
+                        bool auto = _stage == CommsStage.DoBumpTestAuto;
+                        _stage = CommsStage.BumpFailed;
                         OnProgress(new ProgressEventArgs(this, 100, 100, CommsStage.BumpFailed));
+                        // The after-download steps go on as after a bump whose result fails.
+                        if (auto && _postDownloadStage == PostDownloadStage.BumpTest1)
+                            HandlePostDownloadPreferencesStage3A();
+                        else if (auto && _postDownloadStage == PostDownloadStage.BumpTest2)
+                            HandlePostDownloadPreferencesStage4();
+                        else if (auto)
+                            HandlePostDownloadPreferencesDone();
                     }
                     else
                     {
@@ -2110,7 +2130,7 @@ namespace TigerCub
             progress = 0;
             while (_stage == CommsStage.CalibratingZero || _stage == CommsStage.CalibratingZeroAuto)
             {
-                if (progress == 100) progress = 99;
+                if (progress >= 100) progress = 99;
                 OnProgress(new ProgressEventArgs(this, progress, 100, _stage));
                 Thread.Sleep(1000);
                 progress += 9;
@@ -2133,7 +2153,7 @@ namespace TigerCub
             progress = 0;
             while (_stage == CommsStage.CalibratingSpan || _stage == CommsStage.CalibratingSpanAuto)
             {
-                if (progress == 100) progress = 99;
+                if (progress >= 100) progress = 99;
                 OnProgress(new ProgressEventArgs(this, progress, 100, _stage));
                 Thread.Sleep(1000);
                 progress += 9;

@@ -85,9 +85,9 @@ namespace TigerCub
                             bool added = false;
                             do
                             {
-                                // The strict less-than means a record that ends exactly at the end
-                                // of the data is never added. The run is closed instead.
-                                if (offset + 64 < data.Length)
+                                // A record that ends exactly at the end of the data is still
+                                // added; the run is closed once no whole record is left.
+                                if (offset + 64 <= data.Length)
                                 {
                                     Array.Copy(data, offset, block, 0, 64);
                                     added = run.AddData(block, ppb);

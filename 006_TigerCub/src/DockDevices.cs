@@ -100,12 +100,14 @@ namespace TigerCub
         }
 
         /// <summary>
-        /// Raises departed for every dock but neither disposes them nor unhooks OnDeviceRemoved.
+        /// Raises departed for every dock, then unhooks and disposes it.
         /// </summary>
         public void Clear()
         {
             foreach( DockDevice dev in _devices ) {
                 OnDockDeviceChange(new DockChangeEventArgs(dev.DevicePath, dev, DockChangeEventArgs.DockChangeType.departed));
+                dev.OnDeviceRemoved -= new EventHandler(oNewDevice_OnDeviceRemoved);
+                dev.Dispose();
             }
             _devices.Clear();
         }

@@ -94,6 +94,7 @@ namespace TigerCub
             // close down connection
             Connector.MessageReceivedEvent -= new DockMessage.MessageReceivedEventHandler(DockingStation_MessageReceivedEvent);
             Connector.MessageFailedEvent -= new DockMessage.MessageReceivedEventHandler(DockingStation_MessageFailedEvent);
+            Connector.MessageTimeoutEvent -= new DockMessage.MessageReceivedEventHandler(DockingStation_MessageTimeoutEvent);
             Connector.Close();
             Connector = null;
         }

@@ -64,8 +64,11 @@ namespace TigerCub
 		{
 			switch (m.Command)
 			{
+				// An error reply ends the transfer as a timeout does; only a read holds the file.
 				case 0x80:
 					log.Error("Cub Reply Error: " + m.Data[0]);
+					if (_filestream != null) HandleConfigReadTimeout();
+					else HandleConfigWriteTimeout();
 					break;
 				case 0x82:
 					HandleConfigWrite();
@@ -97,6 +100,7 @@ namespace TigerCub
 			{
 				case 0x80:
 					log.Error("Cub Reply Error: " + m.Data[0]);
+					HandleUpgradeWriteTimeout();
 					break;
 				// Both the write-acknowledge and erase-acknowledge replies move the upgrade on to
 				// its next step.
@@ -127,6 +131,7 @@ namespace TigerCub
 			{
 				case 0x80:
 					log.Error("Cub Reply Error: " + m.Data[0]);
+					HandleDatalogReadTimeout();
 					break;
 				case 0x81:
 					HandleDatalogRead(m.Data);
@@ -419,6 +424,7 @@ namespace TigerCub
 			log.Debug("Ready to read datalog to " + filepath);
 			// FileMode.Create truncates any existing file, and the stream stays open until the
 			// transfer ends, times out or CloseOpenFiles is called.
+			CloseOpenFiles();
 			_filestream = new System.IO.FileStream(filepath, System.IO.FileMode.Create);
 			log.Debug("Opened file to write datalog to " + filepath);
 			ReadDatalogSection();
@@ -466,8 +472,6 @@ namespace TigerCub
 			if (!writeAll && (_eeprom_offset & 0x3FF) == 0 && data[0] == 0xFF && data[1] == 0xFF)
 			{
 				log.Debug("End of datalog at " + _eeprom_offset); 
-				// The end chunk has already been written above, so the file receives it twice.
-				_filestream.Write(data, 0, data.Length);
 				_filestream.Close();
 				_filestream = null;
 				OnReadDatalogDone();
@@ -505,6 +509,7 @@ namespace TigerCub
 			_eeprom_length = CONFIG_LENGTH;
 			_eeprom_offset = 0;
 			_currentFilepath = filepath;
+			CloseOpenFiles();
 			_filestream = new System.IO.FileStream(filepath, System.IO.FileMode.Create);
 
 			ReadConfigSection();
