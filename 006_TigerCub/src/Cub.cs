@@ -682,7 +682,6 @@ namespace TigerCub
                 }
 
                 wtr.Flush();
-                wtr.Close();
             }
             catch (Exception e)
             {
@@ -1120,7 +1119,6 @@ namespace TigerCub
                 System.Xml.Serialization.XmlSerializer xs = new System.Xml.Serialization.XmlSerializer(typeof(ExtraCubInfo));
                 writer = new StreamWriter(filename);
                 xs.Serialize(writer, eci);
-                writer.Close();
             }
             catch (Exception e)
             {
